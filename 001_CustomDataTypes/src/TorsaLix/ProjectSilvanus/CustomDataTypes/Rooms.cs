@@ -1,0 +1,9 @@
+using Microsoft.Xna.Framework;
+
+namespace CustomDataTypes
+{
+	public class RoomsDataXML {
+		
+		public RoomData[] rooms;
+	}
+}

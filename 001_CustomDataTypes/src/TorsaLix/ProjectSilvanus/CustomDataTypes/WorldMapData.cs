@@ -1,0 +1,7 @@
+namespace CustomDataTypes
+{
+	public class WorldMapDataXML
+	{
+		public int[] tiles;
+	}
+}

@@ -1,0 +1,89 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace Sweet33
+{
+    class TextWriter
+    {
+        protected GameContentManager gcm;
+        private SpriteFont font;
+        public SoundEffect sound = null;
+        public string text;
+        public string displayText;
+        public Color color;
+        public int speed;
+        public int currentTimer;
+        public int letterCount;
+        public bool isAlive;
+        public Vector2 coords;
+        public int soundSpeed = 1;
+
+        public float pitch = 1.0f;
+
+        //Initialize TextWriter
+        public TextWriter(GameContentManager newGcm, SpriteFont tempFont, string tempText, Vector2 tempCoords, Color tempColor, int tempSpeed, float tempPitch)
+	    {
+            //Set variables
+            gcm = newGcm;
+            font = tempFont;
+            text = tempText;
+            color = tempColor;
+            speed = tempSpeed;
+            currentTimer = 0;
+            letterCount = 0;
+            isAlive = true;
+
+            coords = tempCoords;
+
+            displayText = "";
+
+            pitch = tempPitch;
+
+            //If the speed is 0, show the entire text right away
+            if (speed == 0)
+            {
+                letterCount = text.Length;
+                displayText = text.Substring(0, letterCount);
+            }
+        }
+
+        public void Step()
+	    {
+            if (letterCount < text.Length)
+            {
+                //Speed up text if the action button is held down
+                int speedToUse = speed;
+                if (letterCount > 5 && gcm.input.IsPressed(GameButton.Action, ButtonPressType.Held))
+                {
+                    speedToUse = speed / 3;
+                    if (speedToUse < 1)
+                        speedToUse = 1;
+                }
+
+                if (currentTimer % speedToUse == 0)
+                {
+                    letterCount++;
+                    displayText = text.Substring(0, letterCount);
+
+                    if (sound != null && letterCount % soundSpeed == 0 && currentTimer % speed == 0)
+                    gcm.GetSoundEffect("System/Text/text_sound_main").Play(0.35f,1.0f,0f);
+                }
+                currentTimer++;
+            }
+	    }
+
+	    public void Display(SpriteBatch spriteBatch)
+	    {
+            spriteBatch.DrawString(font, displayText, coords, color, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, 0.000001f);
+        }
+
+        public bool IsDone()
+        {
+            if (letterCount >= text.Length)
+                return true;
+            return false;
+        }
+    }
+}
