@@ -345,5 +345,123 @@ namespace Sweet33
         #endregion
     }
 
+    class Enemy_Mouse : Enemy
+    {
+        public Enemy_Mouse(GameContentManager newGcm)
+            : base(newGcm)
+        {
+            type = "Mouse";
+            graphicSheetName = "Enemies/Mouse/mouse_sheet";
+            animationRate = 12;
+            actionLength = 12;
+            actionChangeRate = 100;
+            size = new Rectangle(0, 0, gcm.tileSize, gcm.tileSize);
+            Initialize();
+        }
+    }
+
+    class Enemy_Eye_Ghost : Enemy
+    {
+        public Enemy_Eye_Ghost(GameContentManager newGcm)
+            : base(newGcm)
+        {
+            type = "Eye Ghost";
+            graphicSheetName = "Enemies/Eye_Ghost/eye_ghost_sheet";
+            animationRate = 12;
+            actionLength = 12;
+            actionChangeRate = 100;
+            size = new Rectangle(0, 0, gcm.tileSize, gcm.tileSize);
+            isChasing = true;
+            availableActions = new Action[] { new Action(ActionState.RandomWalking, Vector2.Zero, gcm.tileSize), new Action(ActionState.Chasing, Vector2.Zero, gcm.tileSize * 2) };
+            Initialize();
+        }
+    }
+
+    class Enemy_Shade : Enemy
+    {
+        public Enemy_Shade(GameContentManager newGcm)
+            : base(newGcm)
+        {
+            type = "Shade";
+            graphicSheetName = "Enemies/Shade/shade_sheet";
+            animationRate = 12;
+            actionLength = 12;
+            actionChangeRate = 100;
+            size = new Rectangle(0, 0, gcm.tileSize, gcm.tileSize);
+            Initialize();
+        }
+    }
+
+    class Enemy_Alien_Pod : Enemy
+    {
+        public Enemy_Alien_Pod(GameContentManager newGcm)
+            : base(newGcm)
+        {
+            type = "Alien Pod";
+            graphicSheetName = "Enemies/Alien_Pod/alien_pod_sheet";
+            animationRate = 16;
+            actionLength = 12;
+            actionChangeRate = 100;
+            size = new Rectangle(0, 0, gcm.tileSize, gcm.tileSize);
+            availableActions = new Action[] { new Action(ActionState.Stopped, Vector2.Zero, -1) };
+            Initialize();
+        }
+    }
+
+    //Boss of the basement that spits red fireballs
+    class Enemy_Dust_Monster : Enemy
+    {
+        public Enemy_Dust_Monster(GameContentManager newGcm)
+            : base(newGcm)
+        {
+            type = "Dust Monster";
+            graphicSheetName = "Enemies/Dust_Monster/dust_monster_sheet";
+            health = 8;
+            canStagger = false;
+            animationRate = 8;
+            actionLength = 12;
+            actionChangeRate = 100;
+            size = new Rectangle(0, 0, gcm.tileSize * 2, gcm.tileSize * 2);
+            Initialize();
+        }
+
+        public override void Step(GameTime gameTime)
+        {
+            if (!IsDead() && !IsBeingBorn() && rnd.Next(0, 100) < 2)
+                ShootFireballAt("Red_Fireball", gcm.player.GetBoundingBox(), 2);
+            base.Step(gameTime);
+        }
+    }
+
+    //Boss that sweeps the room with beams
+    class Enemy_Blob : Enemy
+    {
+        public Enemy_Blob(GameContentManager newGcm)
+            : base(newGcm)
+        {
+            type = "Blob";
+            graphicSheetName = "Enemies/Blob/blob_sheet";
+            health = 10;
+            canStagger = false;
+            animationRate = 8;
+            actionLength = 12;
+            actionChangeRate = 100;
+            size = new Rectangle(0, 0, gcm.tileSize * 2, gcm.tileSize * 2);
+            availableActions = new Action[] { new Action(ActionState.Stopped, Vector2.Zero, -1) };
+            Initialize();
+        }
+
+        public override void Step(GameTime gameTime)
+        {
+            if (!IsDead() && timer % 240 == 120)
+            {
+                Vector2 toPlayer = gcm.player.GetCenterCoords() - GetCenterCoords();
+                float angle = MathHelper.ToDegrees((float)Math.Atan2(toPlayer.Y, toPlayer.X));
+                gcm.room.weapons.Add(new Weapon_Beam(gcm, GetCenterCoords(), angle - 30, 1, 60));
+            }
+            base.Step(gameTime);
+        }
+    }
+
     #endregion
 }

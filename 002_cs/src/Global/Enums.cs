@@ -32,17 +32,6 @@ namespace Sweet33
         _Total
     }
 
-    enum HitBoxType
-    {
-        Bounding,
-        Hit,
-        TileCollision,
-        Info,
-        Sight,
-        Layer,
-        CloseRangeSight
-    }
-
     enum TransitionType
     {
         None,
@@ -144,6 +133,27 @@ namespace Sweet33
         Off,
         Linear,
         SimpleSlope,
+    }
+
+    enum SoundAction
+    {
+        Normal = 1,
+        Die = 2,
+        FireBeam = 3,
+        Hurt = 4
+    }
+
+    enum PlayerModel
+    {
+        BOOP,
+        BLUMCAT
+    }
+
+    enum MenuState
+    {
+        Battle,
+        Talking,
+        Options
     }
 
     enum ContentType

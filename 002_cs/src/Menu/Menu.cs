@@ -40,6 +40,10 @@ namespace Sweet33
             options = new List<string>();
         }
 
+        public Menu(GameContentManager newGcm, MenuState newState) : this(newGcm, (int)newState)
+        {
+        }
+
         public void Step(GameTime gameTime)
         {
             if (gcm.optionsMenu == null || type == 2)

@@ -22,12 +22,16 @@ namespace Sweet33
         protected int timer = 0;
         private Action subAction;
 
-        public Action(ActionState newType, Vector2 newVector, int newLength, Action newSubAction)
+        public Action(ActionState newType, Vector2 newVector, int newLength, Action newSubAction = null)
         {
             type = newType;
             vector = newVector;
             length = newLength;
             subAction = newSubAction;
+        }
+
+        public Action(ActionState newType) : this(newType, Random, RandomTimeLength)
+        {
         }
 
         public Action(ActionState newType, string newSpecialType, Vector2 newVector, int newLength, Action newSubAction)

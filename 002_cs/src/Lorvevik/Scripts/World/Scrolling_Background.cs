@@ -1,5 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using Sweet33;
 
 namespace Lorvevik {
     class Scrolling_Background : Background {
