@@ -146,6 +146,12 @@ namespace Sweet33
             viewportBackground = new Texture2D(device, mode.Width, mode.Height);
             viewportBackground.SetData(Enumerable.Repeat(Color.Black, mode.Width * mode.Height).ToArray());
 
+            // SpriteBatch's Texture sort draws the textures in the order they were made: the room's
+            // background colour first, then the tiles, then every sprite
+            GetTexture("System/blank");
+            GetTexture("System/clearblank");
+            GetTexture("Layout/tilesheet");
+
             // Placeholders for the missing art and sounds
             placeholderTexture = new Texture2D(device, 16, 16);
             placeholderTexture.SetData(Enumerable.Repeat(Color.White, 16 * 16).ToArray());

@@ -414,7 +414,7 @@ namespace Sweet33
 
                 GraphicsDevice.SetRenderTarget(rt_gameScreen);                
                 spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, SamplerState.PointClamp, null, null);
-                spriteBatch.Draw(rt_temp, Vector2.Zero, Color.White);
+                spriteBatch.Draw(rt_temp, Vector2.Zero, null, Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, 1);
                 if(gcm.mainTextDisplay != null)
                 {
                     gcm.mainTextDisplay.Display(spriteBatch);
