@@ -6,6 +6,7 @@
 # shader draws the picture. Run it from the project root: python3 stubs/write_effects.py
 import os
 import struct
+import zlib
 
 EFFECTS = {
     "Additive_Lighting": [("lightMask", "texture")],
@@ -32,8 +33,10 @@ def int32(value):
     return struct.pack("<i", value)
 
 
-def effect(parameters):
-    out = b"MGFX" + bytes([10, 0]) + int32(0) + int32(0) + int32(0)
+def effect(name, parameters):
+    # MonoGame caches loaded effects by the header's key: each effect needs its own
+    key = struct.unpack("<i", struct.pack("<I", zlib.crc32(name.encode("utf-8"))))[0]
+    out = b"MGFX" + bytes([10, 0]) + int32(key) + int32(0) + int32(0)
     out += int32(len(parameters))
     for name, kind in parameters:
         scalar = kind == "float"
@@ -52,4 +55,4 @@ if __name__ == "__main__":
     os.makedirs(folder, exist_ok=True)
     for name, parameters in EFFECTS.items():
         with open(os.path.join(folder, name + ".mgfx"), "wb") as f:
-            f.write(effect(parameters))
+            f.write(effect(name, parameters))

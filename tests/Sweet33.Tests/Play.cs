@@ -22,8 +22,6 @@ namespace Sweet33.Tests
         static List<Keys> keys;
         static BlockingCollection<System.Action> work;
 
-        public static GameContentManager Gcm { get { return gcm; } }
-
         /// <summary>Runs a test body on the game's thread.</summary>
         public static void On(Action<GameContentManager> body)
         {
@@ -92,6 +90,16 @@ namespace Sweet33.Tests
             if (!condition()) throw new Exception("the game never reached the expected state");
         }
 
+        /// <summary>Forgets what earlier tests earned: achievements, debug mode, the playthrough.</summary>
+        public static void Fresh()
+        {
+            gcm.achievementEventHandler = new GameEventHandler(gcm);
+            gcm.achievementList.Clear();
+            gcm.ISDEBUGON = false;
+            gcm.debugState = new bool[(int)DebugState._Total];
+            gcm.InitializeGameSettings();
+        }
+
         /// <summary>From wherever the game is, to a new playthrough standing in Jalleto Headquarters, intro read.</summary>
         public static void NewGame()
         {
@@ -103,16 +111,64 @@ namespace Sweet33.Tests
             Until(() => gcm.titleWipe == null && gcm.room.roomID == 48 && gcm.room.timer > 0);
         }
 
-        /// <summary>Reads every text box of the running scripts until the game is unlocked and quiet.</summary>
-        public static void ReadAll(int max = 3000)
+        /// <summary>Puts the player in a room of a world, as a room connection does, and lets the room start.</summary>
+        public static Room GoTo(int world, int room, int x, int y)
         {
-            for (int i = 0; i < max; i++)
+            gcm.player.worldID = world;
+            gcm.player.roomID = room;
+            gcm.player.SetCoordinates(new Vector2(x, y), CoordsType.Tile);
+            gcm.room = new Room(gcm, world, room);
+            gcm.gameState = GameState.MainGame;
+            Frames(1);
+            return gcm.room;
+        }
+
+        /// <summary>Stands the player just below an object, facing it, and presses Space.</summary>
+        public static void TalkTo(GameObject o)
+        {
+            gcm.player.coords = o.coords + new Vector2(0, o.size.Height);
+            gcm.player.SetFacingDirection(Direction.Up);
+            Press(Keys.Space);
+        }
+
+        /// <summary>Picks a menu option the way a person does: down to it, then Space.</summary>
+        public static void Choose(string option)
+        {
+            Until(() => Menu() != null && Menu().options.Contains(option));
+            Frames(6);
+            int index = Menu().options.IndexOf(option);
+            for (int i = 0; i < index; i++)
+                Press(Keys.Down);
+            Press(Keys.Space);
+        }
+
+        static Menu Menu()
+        {
+            return gcm.optionsMenu ?? gcm.mainMenu;
+        }
+
+        /// <summary>Presses Space on every text box until the condition holds.</summary>
+        public static void ReadUntil(Func<bool> condition, int max = 3000)
+        {
+            for (int i = 0; i < max && !condition(); i++)
             {
                 if (gcm.mainTextDisplay != null && i % 2 == 0) Frames(1, Keys.Space);
                 else Frames(1);
-                if (gcm.scripts.Count == 0 && gcm.mainTextDisplay == null && gcm.mainTextOverlay == null && gcm.gameState == GameState.MainGame) return;
             }
-            throw new Exception("the scripts never finished");
+            if (!condition()) throw new Exception("the game never reached the expected state");
+        }
+
+        /// <summary>Reads every text box of the running scripts until the game is unlocked and quiet.</summary>
+        public static void ReadAll()
+        {
+            Func<bool> quiet = () => gcm.scripts.Count == 0 && gcm.mainTextDisplay == null && gcm.mainTextOverlay == null && gcm.gameState == GameState.MainGame;
+            // A closed text box lets objects step again, and they may start scripts of their own
+            for (int i = 0; i < 3; i++)
+            {
+                ReadUntil(quiet);
+                Frames(2);
+            }
+            ReadUntil(quiet);
         }
     }
 }
