@@ -168,22 +168,23 @@ namespace Sweet33
 
         public Texture2D GetTexture(string name)
         {
-            if (!textures.ContainsKey(name))
-            {
-                try { textures[name] = content.Load<Texture2D>(name); }
-                catch (ContentLoadException) { textures[name] = placeholderTexture; }
-            }
-            return textures[name];
+            return Load(textures, name, placeholderTexture);
         }
 
         public SoundEffect GetSoundEffect(string name)
         {
-            if (!soundEffects.ContainsKey(name))
+            return Load(soundEffects, name, silentSound);
+        }
+
+        // The asset of that name, or the placeholder where Content holds none
+        private T Load<T>(Dictionary<string, T> loaded, string name, T placeholder)
+        {
+            if (!loaded.ContainsKey(name))
             {
-                try { soundEffects[name] = content.Load<SoundEffect>(name); }
-                catch (ContentLoadException) { soundEffects[name] = silentSound; }
+                try { loaded[name] = content.Load<T>(name); }
+                catch (ContentLoadException) { loaded[name] = placeholder; }
             }
-            return soundEffects[name];
+            return loaded[name];
         }
 
         public Song GetSong(string name)

@@ -8,7 +8,7 @@ namespace Sweet33.Tests
     public class EnemyTests
     {
         [Fact]
-        public void ASuperSkullDiesToThePlayersFireballsAndDropsAHealthContainer()
+        public void SuperSkullsShootAndOneDiesToThePlayersFireballsDroppingAHealthContainer()
         {
             Play.On(gcm =>
             {
@@ -27,6 +27,7 @@ namespace Sweet33.Tests
                 Assert.DoesNotContain(skull, room.enemies);
                 Assert.Contains(room.objects.Concat(room.objectsToAdd), o => o is Item_Health_Container);
                 Assert.True(gcm.player.kills >= 1);
+                Assert.True(gcm.player.health < 1000);
             });
         }
 
