@@ -1,5 +1,6 @@
 using System.Linq;
 using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
 using Xunit;
 
 namespace Sweet33.Tests
@@ -30,6 +31,9 @@ namespace Sweet33.Tests
                 Play.Frames(3);
                 Play.Press(Keys.OemMinus);
                 Assert.False(gcm.isMusicOn);
+                Assert.Equal(MediaState.Stopped, MediaPlayer.State);
+                Play.Press(Keys.OemMinus);
+                Assert.Equal(MediaState.Playing, MediaPlayer.State);
                 Play.Press(Keys.Back);
                 Assert.Equal(gcm.itemNames.Length, gcm.GetTotalItemsObtained());
                 Assert.Equal(gcm.jalletoNames.Length, gcm.GetEndingsSeen());

@@ -1041,7 +1041,7 @@ namespace Sweet33
             {
                 gcm.isMusicOn = !gcm.isMusicOn;
                 if (gcm.isMusicOn) gcm.currentMusicName = "oiqwlerk";
-                gcm.room.PlayMusic(!gcm.isMusicOn);
+                gcm.room.PlayMusic(gcm.isMusicOn);
             }
 
             if (gcm.input.IsPressed(GameButton._Special1, ButtonPressType.Single))
