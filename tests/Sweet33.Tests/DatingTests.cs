@@ -12,7 +12,7 @@ namespace Sweet33.Tests
         }
 
         [Fact]
-        public void TalkingToTheSnakeShowsItsTextAndSetsItsFlag()
+        public void TalkingToTheSnakeAndTheSignShowsTheirTextsAndSetsTheirFlags()
         {
             Play.On(gcm =>
             {
@@ -25,6 +25,10 @@ namespace Sweet33.Tests
                 Play.ReadAll();
                 Assert.True(gcm.eventHandler.IsSet("talked_to_snake"));
                 Assert.Equal(GameState.MainGame, gcm.gameState);
+                Play.TalkTo(gcm.room.objects.OfType<NPC>().Single(n => n.graphicSheetName == "System/clearblank"));
+                Assert.Contains("welcome to Jalleto", gcm.mainTextDisplay.text);
+                Play.ReadAll();
+                Assert.True(gcm.eventHandler.IsSet("talked_to_sign"));
             });
         }
 
