@@ -27,6 +27,28 @@ namespace Sweet33.Tests
         }
 
         [Fact]
+        public void EveryOpeningOfAWorld0RoomFacesFloorInItsNeighbour()
+        {
+            Play.On(gcm =>
+            {
+                Play.Fresh();
+                gcm.ISDEBUGON = true;
+                Room[] rooms = new Room[256];
+                for (int i = 0; i < rooms.Length; i++)
+                    rooms[i] = new Room(gcm, 0, i);
+                Play.Fresh();
+                Assert.True(rooms[48].TileIsEmpty(18, 8));
+                for (int i = 0; i < rooms.Length; i++)
+                {
+                    for (int x = 0; i < 240 && x < 20; x++)
+                        Assert.True(rooms[i].TileIsEmpty(x, 8) == rooms[i + 16].TileIsEmpty(x, 0), "room " + i + " down, column " + x);
+                    for (int y = 0; i % 16 < 15 && y < 9; y++)
+                        Assert.True(rooms[i].TileIsEmpty(19, y) == rooms[i + 1].TileIsEmpty(0, y), "room " + i + " right, row " + y);
+                }
+            });
+        }
+
+        [Fact]
         public void WalkingUpFromHeadquartersScrollsIntoTheFrontLines()
         {
             Play.On(gcm =>
