@@ -636,28 +636,28 @@ namespace Sweet33
     class MiniScript_ConditionalExecute : MiniScript
     {
         string flag;
+        bool compValue;
+        string scriptText;
         Script script;
 
         private int lifeTime = 1;
 
-        //Will run a script if the flag is either set or not set
+        //Will run a script if the flag is either set or not set when this step is reached
         public MiniScript_ConditionalExecute(GameContentManager newGcm, string newFlag, bool compValue, string newScript)
             : base(newGcm)
         {
             flag = newFlag;
+            this.compValue = compValue;
+            scriptText = newScript;
             script = null;
-
-            if (gcm.eventHandler.GetState(flag) == compValue)
-            {
-                script = new Script(gcm);
-                script.Load(newScript);
-            }
         }
 
         public override void Step()
         {
-            if (timer == 0 && script != null)
+            if (timer == 0 && gcm.eventHandler.GetState(flag) == compValue)
             {
+                script = new Script(gcm);
+                script.Load(scriptText);
                 script.Execute();
             }
 
@@ -871,7 +871,7 @@ namespace Sweet33
         {
             if (timer == 0)
             {
-                gcm.player.health--;
+                gcm.player.health -= amount;
 
                 if(gcm.player.health < 0)
                     gcm.player.health = 0;

@@ -1,4 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -29,6 +33,40 @@ namespace Sweet33.Tests
                 Assert.Contains("welcome to Jalleto", gcm.mainTextDisplay.text);
                 Play.ReadAll();
                 Assert.True(gcm.eventHandler.IsSet("talked_to_sign"));
+            });
+        }
+
+        [Fact]
+        public void ATextBoxTypesWithTheSoundItIsGiven()
+        {
+            Play.On(gcm =>
+            {
+                TextDisplay box = new TextDisplay(gcm, Vector2.Zero, new Vector2(304, 80), gcm.GetTexture("System/Text/text_box_main"), gcm.font);
+                box.LoadText("Hello", 1);
+                SoundEffect voice = new SoundEffect(new byte[44100], 22050, AudioChannels.Mono);
+                box.SetTextSound(voice, 1);
+                box.Step();
+                System.Type pool = typeof(SoundEffect).Assembly.GetType("Microsoft.Xna.Framework.Audio.SoundEffectInstancePool");
+                var playing = (List<SoundEffectInstance>)pool.GetField("_playingInstances", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                FieldInfo effect = typeof(SoundEffectInstance).GetField("_effect", BindingFlags.NonPublic | BindingFlags.Instance);
+                Assert.Contains(playing, i => effect.GetValue(i) == voice);
+            });
+        }
+
+        [Fact]
+        public void ABattleParticleLeavesTheScreenAndKeepsAnOpacity()
+        {
+            Play.On(gcm =>
+            {
+                Particle particle = new Particle(new Vector2(1000, 1000), Vector2.Zero, Vector2.Zero, 10, Color.White);
+                particle.AssignTexture(gcm.GetTexture("System/blank"));
+                particle.screenDimensions = new Rectangle(0, 0, 320, 144);
+                Assert.True(particle.IsDone());
+                particle.coords = new Vector2(100, 100);
+                Assert.False(particle.IsDone());
+                for (int i = 0; i < 11; i++)
+                    particle.Step(new GameTime());
+                Assert.InRange(particle.opacity, 0, 1);
             });
         }
 

@@ -32,6 +32,25 @@ namespace Sweet33.Tests
         }
 
         [Fact]
+        public void AFireballsLightInTheDarkSwingsAroundItsOwnBrightness()
+        {
+            Play.On(gcm =>
+            {
+                Play.Fresh();
+                Room room = Play.GoTo(0, 100, 9, 4);
+                room.enemies.Clear();
+                room.isLightOn = false;
+                Fireball ball = new Fireball(gcm, new Vector2(220, 60), Vector2.Zero);
+                room.weapons.Add(ball);
+                Play.Until(() => ball.lightSource.timer == 3, 10);
+                byte alpha = ball.lightSource.color.A;
+                Assert.NotEqual(ball.lightSource.baseColor.A, alpha);
+                Play.Frames(2);
+                Assert.Equal(alpha, ball.lightSource.color.A);
+            });
+        }
+
+        [Fact]
         public void TheEyeGhostChasesThePlayerInSightAndNotOutOfIt()
         {
             Play.On(gcm =>

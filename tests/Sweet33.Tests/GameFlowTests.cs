@@ -96,6 +96,22 @@ namespace Sweet33.Tests
         }
 
         [Fact]
+        public void AScriptTestsItsFlagWhenItGetsThereAndTakesTheHealthItNames()
+        {
+            Play.On(gcm =>
+            {
+                Play.Fresh();
+                Play.GoTo(0, 100, 9, 4);
+                Script script = new Script(gcm);
+                script.PassDataLines(new[] { "REDUCEHEALTH 2" });
+                script.Load("SETFLAG hurt_me\nIFSETRUN hurt_me 0");
+                script.Execute();
+                Play.Frames(5);
+                Assert.Equal(1, gcm.player.health);
+            });
+        }
+
+        [Fact]
         public void TotalsCountJalletosAndItems()
         {
             Play.On(gcm =>

@@ -60,11 +60,14 @@ namespace Sweet33.Tests
                 gcm.player.health = 1;
                 room.AddObject(new Item_Coin(gcm), gcm.player.coords, CoordsType.Pixel);
                 room.AddObject(new Item_Health_Container(gcm), gcm.player.coords, CoordsType.Pixel);
+                GameObject plain = new GameObject(gcm);
+                plain.Initialize();
+                room.AddObject(plain, new Vector2(2, 2), CoordsType.Tile);
                 Play.Frames(3);
                 Assert.Equal(30, gcm.player.money);
                 Assert.Equal(4, gcm.player.maxHealth);
                 Assert.Equal(4, gcm.player.health);
-                Assert.Empty(room.objects);
+                Assert.Equal(new[] { plain }, room.objects);
             });
         }
 

@@ -305,13 +305,13 @@ namespace Sweet33
         public override void Step(GameTime gameTime)
         {
             //Shoot Fireballs
-            if (rnd.Next(0, 100) < 4)
+            if (!IsDead() && rnd.Next(0, 100) < 4)
             {
                 Rectangle startRect = gcm.player.GetBoundingBox();
                 startRect.Offset(rnd.Next(0, 70) - rnd.Next(0, 70), rnd.Next(0,70) - rnd.Next(0, 70));
                 ShootFireballAt("Fireball", startRect, 2);
             }
-            else if (rnd.Next(0, 100) < 4)
+            else if (!IsDead() && rnd.Next(0, 100) < 4)
             {
                 float stepMultiplier = 1.0f;
 
@@ -326,7 +326,7 @@ namespace Sweet33
                     stepMultiplier += 0.15f;
                 }
             }
-            else if (rnd.Next(0, 200) == 0)
+            else if (!IsDead() && rnd.Next(0, 200) == 0)
             {
                 float stepMultiplier = 2.0f;
 

@@ -68,7 +68,7 @@ namespace Sweet33
                     displayText = text.Substring(0, letterCount);
 
                     if (sound != null && letterCount % soundSpeed == 0 && currentTimer % speed == 0)
-                    gcm.GetSoundEffect("System/Text/text_sound_main").Play(0.35f,1.0f,0f);
+                    sound.Play(0.35f, pitch, 0f);
                 }
                 currentTimer++;
             }

@@ -87,7 +87,9 @@ namespace Sweet33
         {
             if (deleteIfOffScreen && texture != null)
             {
-                if (!texture.Bounds.Intersects(screenDimensions))
+                Rectangle bounds = texture.Bounds;
+                bounds.Offset(coords - GetTextureCenter());
+                if (!bounds.Intersects(screenDimensions))
                     return true;
                 return false;
             }
@@ -101,7 +103,7 @@ namespace Sweet33
 
         public virtual void ExecuteTrigger()
         {
-            if (lifeTime < 0)
+            if (lifeTime <= timer)
                 return;
             opacityVelocity = (float)color.A / (float)(timer - lifeTime) / 255;
         }

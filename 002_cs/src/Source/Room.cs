@@ -3109,7 +3109,7 @@ YOU BIG DUMMY";
         {
             int id = (int)roomCoords.Y * gcm.mapDimensions.Width + (int)roomCoords.X;
 
-            if (id < 0 || id >= gcm.mapDimensions.Width * gcm.mapDimensions.Height)
+            if (roomCoords.X < 0 || roomCoords.X >= gcm.mapDimensions.Width || id < 0 || id >= gcm.mapDimensions.Width * gcm.mapDimensions.Height)
                 id = -1;
 
             return id;
@@ -3307,7 +3307,7 @@ YOU BIG DUMMY";
                     tileX = x / gcm.tileSize;
                     tileY = y / gcm.tileSize;
 
-                    if (tileY < 0 || tileY >= gcm.roomTileSize.Height || tileX < 0 || tileX >= gcm.roomTileSize.Width)
+                    if (y < 0 || tileY >= gcm.roomTileSize.Height || x < 0 || tileX >= gcm.roomTileSize.Width)
                         return true;
 
                     if (gcm.tileManager.IsTileSolid(tiles[tileY, tileX]))

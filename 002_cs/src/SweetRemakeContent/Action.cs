@@ -97,6 +97,8 @@ namespace Sweet33
 
         public void End()
         {
+            if (length == -1)
+                length = timer;
             timer = length;
         }
 

@@ -43,6 +43,7 @@ namespace Sweet33
             spriteBatch.DrawString(gcm.font, achName, textCoords + new Vector2(1, 1), Color.Black);
             spriteBatch.DrawString(gcm.font, achName, textCoords, Color.White);
             spriteBatch.End();
+            spriteBatch.Dispose();
             startCoords = new Vector2(gcm.miniScreenSize.Width + image.Width, gcm.miniScreenSize.Height - gcm.GetTexture("Achievements/achievementbox").Height);
             
             coords = startCoords;
@@ -84,6 +85,15 @@ namespace Sweet33
         public override void Draw(SpriteBatch spriteBatch)
         {
             spriteBatch.Draw(image, coords, Color.White);
+        }
+
+        /// <summary>
+        /// Releases the notice's image once it is removed
+        /// </summary>
+        /// <param name="gameTime">XNA gameTime object</param>
+        public override void PerformFinalAction(GameTime gameTime)
+        {
+            image.Dispose();
         }
 
         /// <summary>

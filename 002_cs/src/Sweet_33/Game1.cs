@@ -873,7 +873,7 @@ namespace Sweet33
                             enemy.Stagger(enemy.GetVectorFromDirection(enemy.facingDirection) * -16);
                         }
                     }
-                    if (w.IsLifeTimeExpired())
+                    if (w.IsLifeTimeExpired() && !remove_weapon_list.Contains(w))
                     {
                         w.PerformFinalAction(gameTime);
                         remove_weapon_list.Add(w);
@@ -891,7 +891,7 @@ namespace Sweet33
                             g.PerformHitAction();
                         }
                     }
-                    if (w.IsLifeTimeExpired())
+                    if (w.IsLifeTimeExpired() && !remove_weapon_list.Contains(w))
                     {
                         w.PerformFinalAction(gameTime);
                         remove_weapon_list.Add(w);
@@ -960,6 +960,7 @@ namespace Sweet33
             {
                 foreach (AchievementNotice a in remove_list)
                 {
+                    a.PerformFinalAction(gameTime);
                     gcm.achievementList.Remove(a);
                 }
             }

@@ -76,7 +76,7 @@ namespace Sweet33
         /// For example: 60 is equal to a lifetime of one second.
         /// Useful for bullets.
         /// </summary>
-        public int lifeTime = 0;
+        public int lifeTime = -1;
 
         /// <summary>
         /// The current health of this entity. This is not for Decorations.
@@ -392,7 +392,7 @@ namespace Sweet33
         /// <returns>bool</returns>
         public virtual bool IsLifeTimeExpired()
         {
-            if (timer >= lifeTime)
+            if (lifeTime >= 0 && timer >= lifeTime)
                 return true;
             else
                 return false;

@@ -79,10 +79,10 @@ namespace Sweet33
             {
                 //Oscillate alpha to change intensity of the lighting.
                 // Intensity variation is a way for this light source to vary between lighter and darker.
-                color.A += (byte)(Math.Sin(timer / intensityFrequency) * intensityVariation);
+                float alpha = baseColor.A + (float)(Math.Sin(timer / intensityFrequency) * intensityVariation);
                 // The sprite's alpha must remain between 0 and 255 at all times.
                 // So this Clamp method is used to keep alpha within those bounds.
-                color.A = (byte)MathHelper.Clamp(color.A, 0, 255);
+                color.A = (byte)MathHelper.Clamp(alpha, 0, 255);
             }
         }
         #endregion

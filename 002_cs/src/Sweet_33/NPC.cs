@@ -211,6 +211,9 @@ namespace Sweet33
                         spriteBatch.Draw(jonGlitch, Vector2.Zero, new Rectangle(rnd.Next(0, jonGlitch.Width - 64), rnd.Next(0, jonGlitch.Height - 64), 64, 64), Color.White);
                         battleImageName = "Battle/glitchgfx";
                         spriteBatch.End();
+                        spriteBatch.Dispose();
+                        if (battleImage is RenderTarget2D)
+                            battleImage.Dispose();
                         battleImage = image;
                         string[] jonGlitchSounds = { "Battle/glitch1", "Battle/glitch2", "Battle/glitch3", "Battle/glitch4" };
                         gcm.GetSoundEffect(jonGlitchSounds[rnd.Next(0, jonGlitchSounds.Count())]).Play();
@@ -220,6 +223,8 @@ namespace Sweet33
                         if (battleImageName != "Battle/jonbattle")
                         {
                             battleImageName = "Battle/jonbattle";
+                            if (battleImage is RenderTarget2D)
+                                battleImage.Dispose();
                             battleImage = gcm.GetTexture(battleImageName);
                             if (rnd.Next(0, 10) < 2) 
                                 battleRotation = ((float)rnd.Next(0, 100)) * 0.025f;

@@ -100,7 +100,7 @@ namespace Sweet33
             {
                 scriptText = "Boop opened the present even[NEWLINE]though it wasn't his birthday.[NEWLINE]......[NEWLINE]Inside was an angry alligator!";
             }
-            string scriptStr = "SETFLAG " + itemEventFlag + "\nSOUND NPCs/Treasure_Box/treasure_box_open\nPAUSE 50\nTEXT " + scriptText;
+            string scriptStr = (IsOpen() ? "" : "SETFLAG " + itemEventFlag + "\nSOUND NPCs/Treasure_Box/treasure_box_open\nPAUSE 50\n") + "TEXT " + scriptText;
             Script newScript = new Script(gcm);
             newScript.Load(scriptStr);
             gcm.AddScript(newScript);

@@ -117,7 +117,7 @@ namespace Sweet33
             else if (stage == 2)
             {
                 // GET RECT
-                Rectangle blank = GetBaseRectangle(endCenter, 20 - time);
+                Rectangle blank = GetBaseRectangle(endCenter, 160 / xRate - time);
 
                 // DRAW NORMAL ROOM
                 if (blank.Width > 0 && blank.Height > 0)
@@ -138,7 +138,7 @@ namespace Sweet33
                 }
 
                 // FINISH PHASE
-                if (time >= 20) stage = 3;
+                if (time >= 160 / xRate) stage = 3;
             }
         }
 
@@ -159,7 +159,7 @@ namespace Sweet33
             int height = y2 - y1;
 
 
-            return new Rectangle((int)center.X - width / 2, (int)center.Y - height / 2, width * 2, height * 2);
+            return new Rectangle((int)center.X - width / 2, (int)center.Y - height / 2, width, height);
         }
     }
 }

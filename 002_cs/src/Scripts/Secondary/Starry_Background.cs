@@ -52,8 +52,8 @@ namespace Sweet33
             Vector2 temp = Vector2.Zero;
             Rectangle boundaries = new Rectangle(0, 0, gcm.tileSize * gcm.roomTileSize.Width, gcm.tileSize * gcm.roomTileSize.Height);
             boundaries.Inflate(8, 8);
-            int x = rnd.Next(boundaries.X, boundaries.Width);
-            int y = rnd.Next(boundaries.Y, boundaries.Height);
+            int x = rnd.Next(boundaries.X, boundaries.Right);
+            int y = rnd.Next(boundaries.Y, boundaries.Bottom);
             temp = new Vector2(x, y);
             return temp;
         }

@@ -318,7 +318,8 @@ namespace Sweet33
                         PerformInteractedAction(); // perfom the touch (knocks the player back)
 
                         availableActions = new Action[1] { new Action(ActionState.RandomWalking, Action.Random, Action.RandomTimeLength,null) };
-                        action = new Action(ActionState.RandomWalking, Action.Random, Action.RandomTimeLength,null);
+                        currentAction = new Action(ActionState.RandomWalking, Action.Random, Action.RandomTimeLength,null);
+                        actionQueue.Clear();
 
                         isChasing = false;
                     }
