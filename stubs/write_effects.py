@@ -1,5 +1,5 @@
 #!/usr/bin/env python3
-# Stand-in effects: writes 002_cs/Content/Effects/<name>.mgfx for the seven compiled shaders
+# Stand-in effects: writes Sweet33/Content/Effects/<name>.mgfx for the seven compiled shaders
 # that the game loads and that are missing (MonoGame's effect compiler needs Windows).
 # Each is an MGFX effect with no shader of its own: it declares only the parameters the code
 # sets and one technique of one pass, so SetValue and Apply() work and SpriteBatch's own
@@ -51,7 +51,7 @@ def effect(name, parameters):
 
 
 if __name__ == "__main__":
-    folder = os.path.join("002_cs", "Content", "Effects")
+    folder = os.path.join("Sweet33", "Content", "Effects")
     os.makedirs(folder, exist_ok=True)
     for name, parameters in EFFECTS.items():
         with open(os.path.join(folder, name + ".mgfx"), "wb") as f:
