@@ -12,7 +12,7 @@ namespace Sweet33
         String textureName;
         Texture2D[] popImages;
         int pos = 0;
-        bool displayThing = false;
+        bool displayPopImage = false;
 
         public Battle_Background_Twins(GameContentManager newGcm, String newTextureName)
             : base(newGcm)
@@ -35,11 +35,11 @@ namespace Sweet33
             if (pos >= textures[0].Width)
                 pos = 0;
 
-            displayThing = false;
+            displayPopImage = false;
             displayColor = new Color(50, 50, 50);
             if (IsPopTime())
             {
-                displayThing = true;
+                displayPopImage = true;
                 displayColor = Color.White;
             }
 
@@ -50,9 +50,9 @@ namespace Sweet33
         {
             bool returnValue = false;
 
-            foreach (int testit in popTimes)
+            foreach (int popTime in popTimes)
             {
-                if ((MediaPlayer.PlayPosition.TotalMilliseconds >= testit) && (MediaPlayer.PlayPosition.TotalMilliseconds <= testit + 250))
+                if ((MediaPlayer.PlayPosition.TotalMilliseconds >= popTime) && (MediaPlayer.PlayPosition.TotalMilliseconds <= popTime + 250))
                     returnValue = true;
             }
 
@@ -64,7 +64,7 @@ namespace Sweet33
             spriteBatch.Draw(textures[0], new Vector2(pos, 0), displayColor);
             spriteBatch.Draw(textures[0], new Vector2(pos - textures[0].Width, 0), displayColor);
 
-            if (displayThing)
+            if (displayPopImage)
                 spriteBatch.Draw(popImages[rnd.Next(0, popImages.Count())], Vector2.Zero, Color.White);
         }
     }

@@ -18,19 +18,19 @@ namespace Sweet33
         private TextWriter tw;
         private SpriteFont font;
 
-        public TextDisplay(GameContentManager newGcm, Vector2 tempCoords, Vector2 tempSize, Texture2D windowGraphics, SpriteFont tempFont)
+        public TextDisplay(GameContentManager newGcm, Vector2 newCoords, Vector2 newSize, Texture2D windowGraphics, SpriteFont newFont)
         { 
             gcm = newGcm;
-            coords = tempCoords;
-            size = tempSize;
+            coords = newCoords;
+            size = newSize;
             image = windowGraphics;
             text = "";
-            font = tempFont;
+            font = newFont;
         }
 
-        public void LoadText(string tempText, int speed)
+        public void LoadText(string newText, int speed)
         {
-            text = tempText.Trim();
+            text = newText.Trim();
             text = text.Replace("\\n","\n");
             text = text.Replace("[NEWLINE]", "\n");
             textSpeed = speed;

@@ -23,23 +23,23 @@ namespace Sweet33
         public float pitch = 1.0f;
 
         //Initialize TextWriter
-        public TextWriter(GameContentManager newGcm, SpriteFont tempFont, string tempText, Vector2 tempCoords, Color tempColor, int tempSpeed, float tempPitch)
+        public TextWriter(GameContentManager newGcm, SpriteFont newFont, string newText, Vector2 newCoords, Color newColor, int newSpeed, float newPitch)
 	    {
             //Set variables
             gcm = newGcm;
-            font = tempFont;
-            text = tempText;
-            color = tempColor;
-            speed = tempSpeed;
+            font = newFont;
+            text = newText;
+            color = newColor;
+            speed = newSpeed;
             currentTimer = 0;
             letterCount = 0;
             isAlive = true;
 
-            coords = tempCoords;
+            coords = newCoords;
 
             displayText = "";
 
-            pitch = tempPitch;
+            pitch = newPitch;
 
             //If the speed is 0, show the entire text right away
             if (speed == 0)

@@ -61,16 +61,16 @@ namespace Lorvevik {
                 MediaPlayer.Play(gcm.GetSong(bgMusic));
             }
 
-            int newC;
+            int alpha;
             if (timer > 100 && timer < 180) {
-                newC = ((timer - 100) * 4);
-                if (newC > 255) newC = 255;
-                displayColor = new Color(255, 255, 255, newC);
+                alpha = ((timer - 100) * 4);
+                if (alpha > 255) alpha = 255;
+                displayColor = new Color(255, 255, 255, alpha);
             }
             else if (timer >= 180 + startDelay) {
-                newC = (int)gcm.EaseInCubic(timer - (180 + startDelay), 255, -128, 48);
-                if (newC < 127) newC = 127;
-                displayColor = new Color(newC, newC, newC, 255);
+                alpha = (int)gcm.EaseInCubic(timer - (180 + startDelay), 255, -128, 48);
+                if (alpha < 127) alpha = 127;
+                displayColor = new Color(alpha, alpha, alpha, 255);
                 if (timer % textSpeed == 0) textPos--;
             }
 
@@ -78,12 +78,12 @@ namespace Lorvevik {
 
             if (TextIsDoneShowing()) { //Silly Anim
                 fadeOutTimer++;
-                newC = 127 - fadeOutTimer;
-                if (newC < 0) newC = 0;
-                displayColor = new Color(newC, newC, newC, newC);
+                alpha = 127 - fadeOutTimer;
+                if (alpha < 0) alpha = 0;
+                displayColor = new Color(alpha, alpha, alpha, alpha);
                 bgColor = Color.Black;
                 MediaPlayer.Volume = gcm.EaseInCubic(fadeOutTimer, 1, -1, 127);
-                if (newC == 0) {
+                if (alpha == 0) {
                     timer = 0;
                     status = 1;
                 }
@@ -299,7 +299,7 @@ namespace Lorvevik {
                 CreditsLine line = new CreditsLine(gcm, "Music By", gcm.TileCoords(8, curPos), null, Vector2.Zero, null);
                 line.color = Color.Red;
                 credits.Add(line);
-                int templine = curPos;
+                int columnStart = curPos;
                 int x = 1;
 
                 line = new CreditsLine(gcm, "Kevin MacLeod", gcm.TileCoords(x, curPos+=1), null, Vector2.Zero, null);
@@ -332,7 +332,7 @@ namespace Lorvevik {
                 credits.Add(line);
 
 
-                curPos = templine;
+                curPos = columnStart;
                 x = 11;
 
                 line = new CreditsLine(gcm, "LoudRex71", gcm.TileCoords(x, curPos += 1), null, Vector2.Zero, null);

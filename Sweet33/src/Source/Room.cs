@@ -2653,7 +2653,7 @@ That shouldn't even be possible!";
             n.battleBG.scrollSpeed = 2;
 
             // Tomato answers
-            MatoAnswer[] mf = new MatoAnswer[19] {
+            MatoAnswer[] answers = new MatoAnswer[19] {
 	            new MatoAnswer("Where are we?", "\"Not here.\""),
 	            new MatoAnswer("Who are you?", "\"The eater of dimensions.\""),
 	            new MatoAnswer("When are we?", "\"Yesterday.\""),
@@ -2674,12 +2674,12 @@ That shouldn't even be possible!";
 	            new MatoAnswer("What's your favorite game?", "\"Star Raiders for Atari 400.\""),
 	            new MatoAnswer("Please sign my face!", "\"barf\"")};
 
-            foreach (MatoAnswer mfi in mf)
+            foreach (MatoAnswer answer in answers)
             {
-                string test = "TEXT \"" + mfi.question + "\"\n";
-                test += "TEXT Tomato replies:[NEWLINE]" + mfi.response;
-                test += "\nTEXT " + gcm.GetRandomAdjective() + ".";
-                n.talkOptions.Add(new Menu_Option(mfi.question, 0, -100000, test));
+                string script = "TEXT \"" + answer.question + "\"\n";
+                script += "TEXT Tomato replies:[NEWLINE]" + answer.response;
+                script += "\nTEXT " + gcm.GetRandomAdjective() + ".";
+                n.talkOptions.Add(new Menu_Option(answer.question, 0, -100000, script));
             }
 
             n.endingText = @"How did you marry Tomato?!
@@ -3050,35 +3050,35 @@ YOU BIG DUMMY";
             n.coords = gcm.TileCoords(rnd.Next(0, gcm.roomTileSize.Width), rnd.Next(0, gcm.roomTileSize.Height));
             n.text = "";
 
-            string curTest = "";
+            string line = "";
 
             int talkCount = rnd.Next(1, 5);
             for (int i = 0; i < talkCount; i++)
             {
-                curTest = "";
+                line = "";
                 if (rnd.Next(0, 2) == 0)
-                    curTest = gcm.GetRandomVerb();
+                    line = gcm.GetRandomVerb();
                 if (rnd.Next(0, 2) == 0)
                 {
-                    if (curTest != "")
-                        curTest += " ";
-                    curTest += gcm.GetRandomAdjective();
+                    if (line != "")
+                        line += " ";
+                    line += gcm.GetRandomAdjective();
                 }
                 if (rnd.Next(0, 2) == 0)
                 {
-                    if (curTest != "")
-                        curTest += " ";
-                    curTest += gcm.GetRandomNoun();
+                    if (line != "")
+                        line += " ";
+                    line += gcm.GetRandomNoun();
                 }
-                if (curTest == "" || curTest.Length > 30)
-                    curTest = gcm.GetRandomVerb();
+                if (line == "" || line.Length > 30)
+                    line = gcm.GetRandomVerb();
 
                 string[] punc = new string[] { "!", ".", "?", ".", ".", ".", "..." };
-                curTest += punc[rnd.Next(0, punc.Count())];
+                line += punc[rnd.Next(0, punc.Count())];
 
                 if (i < talkCount - 1)
-                    curTest += "[NEWLINE]";
-                n.text += curTest;
+                    line += "[NEWLINE]";
+                n.text += line;
             }
 
             string[] spriteSheets = new string[] { "Enemies/Snake/snake_sheet", "Enemies/Candle/candle_sheet",

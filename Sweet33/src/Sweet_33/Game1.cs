@@ -187,32 +187,32 @@ namespace Sweet33
             }
 
             // Step debug messages
-            List<DebugMessage> foo = new List<DebugMessage>();
+            List<DebugMessage> finishedMessages = new List<DebugMessage>();
             foreach(DebugMessage d in gcm.debugMessages)
             {
                 d.Step();
-                if (d.IsFinished()) foo.Add(d);
+                if (d.IsFinished()) finishedMessages.Add(d);
             }
-            if (foo.Count > 0)
+            if (finishedMessages.Count > 0)
             {
-                for (int i = 0; i < foo.Count; i++)
+                for (int i = 0; i < finishedMessages.Count; i++)
                 {
-                    DebugMessage d = foo[i];
+                    DebugMessage d = finishedMessages[i];
                     gcm.debugMessages.Remove(d);
                 }
             }
 
             // Step scripts
             gcm.RefreshScriptList();
-            List<Script> foo2 = new List<Script>();
+            List<Script> finishedScripts = new List<Script>();
             foreach (Script scr in gcm.scripts)
             {
-                if (scr.IsFinished()) { foo2.Add(scr); continue; }
+                if (scr.IsFinished()) { finishedScripts.Add(scr); continue; }
                 scr.Step(gameTime);
             }
-            if (foo2.Count > 0)
+            if (finishedScripts.Count > 0)
             {
-                foreach (Script scr in foo2)
+                foreach (Script scr in finishedScripts)
                 {
                     gcm.scripts.Remove(scr);
                 }
@@ -537,80 +537,80 @@ namespace Sweet33
             { // Did the player marry each jalleto?
                 if(gcm.eventHandler.IsSet("married_"+name) && !gcm.achievementEventHandler.IsSet("married_"+name))
                 {
-                    AchievementNotice limage = new AchievementNotice(gcm, "Saw " + name + "'s ending", 0);
-                    gcm.achievementList.Add(limage);
+                    AchievementNotice notice = new AchievementNotice(gcm, "Saw " + name + "'s ending", 0);
+                    gcm.achievementList.Add(notice);
                     gcm.achievementEventHandler.Set("married_" + name);
                 }
             }
             // Did player save Melissa?
             if(gcm.eventHandler.IsSet("gave_Ramen") && !gcm.achievementEventHandler.IsSet("saved_Melissa"))
             {
-                AchievementNotice limage = new AchievementNotice(gcm, "Saved Melissa", 0);
-                gcm.achievementList.Add(limage);
+                AchievementNotice notice = new AchievementNotice(gcm, "Saved Melissa", 0);
+                gcm.achievementList.Add(notice);
                 gcm.achievementEventHandler.Set("saved_Melissa");
             }
             // Did the player meet Dan?
             if (gcm.eventHandler.IsSet("met_Dan") && !gcm.achievementEventHandler.IsSet("met_Dan"))
             {
-                AchievementNotice limage = new AchievementNotice(gcm, "Met Dan", 0);
-                gcm.achievementList.Add(limage);
+                AchievementNotice notice = new AchievementNotice(gcm, "Met Dan", 0);
+                gcm.achievementList.Add(notice);
                 gcm.achievementEventHandler.Set("met_Dan");
             }
             // Did the player meet Drew?
             if (gcm.eventHandler.IsSet("met_Drew") && !gcm.achievementEventHandler.IsSet("met_Drew"))
             {
-                AchievementNotice limage = new AchievementNotice(gcm, "Met Drew", 0);
-                gcm.achievementList.Add(limage);
+                AchievementNotice notice = new AchievementNotice(gcm, "Met Drew", 0);
+                gcm.achievementList.Add(notice);
                 gcm.achievementEventHandler.Set("met_Drew");
             }
             // Did the player meet Tomato?
             if (gcm.eventHandler.IsSet("met_Tomato") && !gcm.achievementEventHandler.IsSet("met_Tomato"))
             {
-                AchievementNotice limage = new AchievementNotice(gcm, "Met Tomato", 0);
-                gcm.achievementList.Add(limage);
+                AchievementNotice notice = new AchievementNotice(gcm, "Met Tomato", 0);
+                gcm.achievementList.Add(notice);
                 gcm.achievementEventHandler.Set("met_Tomato");
             }
             // Did the player turn on debug mode?
             if (gcm.eventHandler.IsSet("debug_enabled") && !gcm.achievementEventHandler.IsSet("debug_enabled"))
             {
-                AchievementNotice limage = new AchievementNotice(gcm, "Debug Mode Enabled", 0);
-                gcm.achievementList.Add(limage);
+                AchievementNotice notice = new AchievementNotice(gcm, "Debug Mode Enabled", 0);
+                gcm.achievementList.Add(notice);
                 gcm.achievementEventHandler.Set("debug_enabled");
                 gcm.ISDEBUGON = true;
             }
             // Did the player obtain every item?
             if (gcm.GetTotalItemsObtained() == gcm.itemNames.Count() && !gcm.achievementEventHandler.IsSet("got_all_items"))
             {
-                AchievementNotice limage = new AchievementNotice(gcm, "Got Every Item", 0);
-                gcm.achievementList.Add(limage);
+                AchievementNotice notice = new AchievementNotice(gcm, "Got Every Item", 0);
+                gcm.achievementList.Add(notice);
                 gcm.achievementEventHandler.Set("got_all_items");
             }
             // Did the player give every item?
             if (gcm.GetTotalItemsGiven() == gcm.itemNames.Count() && !gcm.achievementEventHandler.IsSet("given_all_items"))
             {
-                AchievementNotice limage = new AchievementNotice(gcm, "Given Every Item", 0);
-                gcm.achievementList.Add(limage);
+                AchievementNotice notice = new AchievementNotice(gcm, "Given Every Item", 0);
+                gcm.achievementList.Add(notice);
                 gcm.achievementEventHandler.Set("given_all_items");
             }
             // Did the player wooed every jalleto?
             if (gcm.gameState == GameState.MainGame && gcm.GetTotalReadyToMarry() == gcm.jalletoNames.Count() && !gcm.achievementEventHandler.IsSet("wooed_everyone"))
             {
-                AchievementNotice limage = new AchievementNotice(gcm, "Wooed Everyone", 0);
-                gcm.achievementList.Add(limage);
+                AchievementNotice notice = new AchievementNotice(gcm, "Wooed Everyone", 0);
+                gcm.achievementList.Add(notice);
                 gcm.achievementEventHandler.Set("wooed_everyone");
             }
             // Did the player anger every jalleto?
             if (gcm.GetTotalHaters() == gcm.jalletoNames.Count() && !gcm.achievementEventHandler.IsSet("everyone_hates_you"))
             {
-                AchievementNotice limage = new AchievementNotice(gcm, "Everyone Hates You!", 0);
-                gcm.achievementList.Add(limage);
+                AchievementNotice notice = new AchievementNotice(gcm, "Everyone Hates You!", 0);
+                gcm.achievementList.Add(notice);
                 gcm.achievementEventHandler.Set("everyone_hates_you");
             }
             // Did the player see every jalleto's ending?
             if (gcm.GetEndingsSeen() == gcm.jalletoNames.Count() && !gcm.achievementEventHandler.IsSet("seen_every_ending"))
             {
-                AchievementNotice limage = new AchievementNotice(gcm, "Seen Every Ending", 0);
-                gcm.achievementList.Add(limage);
+                AchievementNotice notice = new AchievementNotice(gcm, "Seen Every Ending", 0);
+                gcm.achievementList.Add(notice);
                 gcm.achievementEventHandler.Set("seen_every_ending");
             }
             // Did the player do everything?!
@@ -621,8 +621,8 @@ namespace Sweet33
                 gcm.achievementEventHandler.IsSet("saved_Melissa") && gcm.achievementEventHandler.IsSet("met_Dan") &&
                 !gcm.achievementEventHandler.IsSet("gotten_every_secret"))
             {
-                AchievementNotice limage = new AchievementNotice(gcm, "Gotten Every Secret", 0);
-                gcm.achievementList.Add(limage);
+                AchievementNotice notice = new AchievementNotice(gcm, "Gotten Every Secret", 0);
+                gcm.achievementList.Add(notice);
                 gcm.achievementEventHandler.Set("gotten_every_secret");
             }
         }

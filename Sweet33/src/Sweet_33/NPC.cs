@@ -89,9 +89,9 @@ namespace Sweet33
                 Random rnd = new Random();
                 while (talkOptions.Count != 0)
                 {
-                    int randi = rnd.Next(0, talkOptions.Count);
-                    newList.Add(talkOptions[randi]);
-                    talkOptions.RemoveAt(randi);
+                    int randomIndex = rnd.Next(0, talkOptions.Count);
+                    newList.Add(talkOptions[randomIndex]);
+                    talkOptions.RemoveAt(randomIndex);
                 }
                 talkOptions = newList;
             }
@@ -373,12 +373,12 @@ namespace Sweet33
             }
             if (name == "Jon" && gcm.eventHandler.IsSet("jon_glitched") & rnd.Next(0, 100) < 4)
             {
-                int randi = rnd.Next(0, 3);
-                if (randi == 0)
+                int randomIndex = rnd.Next(0, 3);
+                if (randomIndex == 0)
                     spriteEffects = SpriteEffects.None;
-                else if (randi == 1)
+                else if (randomIndex == 1)
                     spriteEffects = SpriteEffects.FlipHorizontally;
-                else if (randi == 2)
+                else if (randomIndex == 2)
                     spriteEffects = SpriteEffects.FlipVertically;
             }
         }

@@ -110,9 +110,9 @@ namespace Sweet33
         /// Sets initialization data for the treasure box using specific arguments
         /// </summary>
         /// <param name="newText">Item event flag</param>
-        /// <param name="blah1">Irrelevant</param>
-        /// <param name="blah2">Irrelevant</param>
-        public override void SetData(string newText, int blah1, int blah2)
+        /// <param name="newTextSpeed">Irrelevant</param>
+        /// <param name="newTextSoundSpeed">Irrelevant</param>
+        public override void SetData(string newText, int newTextSpeed, int newTextSoundSpeed)
         {
             itemEventFlag = newText;
         }

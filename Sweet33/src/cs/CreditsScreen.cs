@@ -86,8 +86,8 @@ namespace Sweet33
                 int x = 0;
                 if (!(timer % 24 < 12)) x = size.Width;
 
-                Rectangle frorect = new Rectangle(x, frameRow * size.Height, size.Width, size.Height);
-                spriteBatch.Draw(image, imagePos, frorect, Color.White, 0, Vector2.Zero, 1, se, 1f);
+                Rectangle frameRect = new Rectangle(x, frameRow * size.Height, size.Width, size.Height);
+                spriteBatch.Draw(image, imagePos, frameRect, Color.White, 0, Vector2.Zero, 1, se, 1f);
             }
         }
     }

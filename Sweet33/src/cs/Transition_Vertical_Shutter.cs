@@ -93,7 +93,7 @@ namespace Sweet33
 
                     // DRAW RECTS
                     rects[0] = blank;
-                    rects[1] = new Rectangle(320 - (int)blank.Width, blank.Y, blank.Width, blank.Height);
+                    rects[1] = new Rectangle(320 - blank.Width, blank.Y, blank.Width, blank.Height);
                     spriteBatch.Draw(this.blank, rects[0], new Rectangle?(this.blank.Bounds), Color.Black, 0f, Vector2.Zero, SpriteEffects.None, this.depth);
                     spriteBatch.Draw(this.blank, rects[1], new Rectangle?(this.blank.Bounds), Color.Black, 0f, Vector2.Zero, SpriteEffects.None, this.depth);
                 }
@@ -130,7 +130,7 @@ namespace Sweet33
 
                     // DRAW RECTS
                     rects[0] = blank;
-                    rects[1] = new Rectangle(320 - (int)blank.Width, blank.Y, blank.Width, blank.Height);
+                    rects[1] = new Rectangle(320 - blank.Width, blank.Y, blank.Width, blank.Height);
                     spriteBatch.Draw(this.blank, rects[0], new Rectangle?(this.blank.Bounds), Color.Black, 0f, Vector2.Zero, SpriteEffects.None, this.depth);
                     spriteBatch.Draw(this.blank, rects[1], new Rectangle?(this.blank.Bounds), Color.Black, 0f, Vector2.Zero, SpriteEffects.None, this.depth);
                 }
@@ -153,7 +153,7 @@ namespace Sweet33
             x2 = ((x2 / (gcm.tileSize / 2)) * (gcm.tileSize / 2));
 
 
-            return new Rectangle(x1, y1, (int)x2, (int)y2);
+            return new Rectangle(x1, y1, x2, y2);
         }
     }
 }

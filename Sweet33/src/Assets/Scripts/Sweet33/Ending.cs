@@ -64,22 +64,22 @@ namespace Sweet33
                     gcm.eventHandler.Set("boxhead_name_is_revealed");
             }
 
-            int tempByte;
+            int alpha;
             if (timer > 100 && timer < 180)
             {
-                tempByte = (timer - 100) * 4;
-                if (tempByte > 255)
-                    tempByte = 255;
+                alpha = (timer - 100) * 4;
+                if (alpha > 255)
+                    alpha = 255;
 
-                displayColor = new Color(255, 255, 255, tempByte);
+                displayColor = new Color(255, 255, 255, alpha);
             }
             else if (timer >= 180 + startDelay)
             {
-                tempByte = (int)gcm.EaseInCubic(timer - (180 + startDelay), 255, -128, 48);
-                if (tempByte < 127)
-                    tempByte = 127;
+                alpha = (int)gcm.EaseInCubic(timer - (180 + startDelay), 255, -128, 48);
+                if (alpha < 127)
+                    alpha = 127;
 
-                displayColor = new Color(tempByte, tempByte, tempByte, 255);
+                displayColor = new Color(alpha, alpha, alpha, 255);
 
                 if (timer % textSpeed == 0)
                     textPos--;
@@ -90,15 +90,15 @@ namespace Sweet33
             if (TextIsDoneShowing())
             {
                 fadeOutTimer++;
-                tempByte = 127 - fadeOutTimer;
-                if (tempByte < 0)
-                    tempByte = 0;
+                alpha = 127 - fadeOutTimer;
+                if (alpha < 0)
+                    alpha = 0;
 
-                displayColor = new Color(tempByte, tempByte, tempByte, tempByte);
+                displayColor = new Color(alpha, alpha, alpha, alpha);
                 bgColor = Color.Black;
                 MediaPlayer.Volume = gcm.EaseInCubic(fadeOutTimer, 1, -1, 127);
 
-                if (tempByte == 0)
+                if (alpha == 0)
                 {
                     timer = 0;
                     status = 1;
@@ -385,11 +385,11 @@ namespace Sweet33
             cl.color = Color.Red;
             credits.Add(cl);
 
-            int tempypos = ypos;
+            int columnStart = ypos;
             int indent = 0;
             cl = new CreditsLine(gcm, "Kevin MacLeod (incompetech.com)", gcm.TileCoords(indent + 2, ++ypos), null, Vector2.Zero, null);
             credits.Add(cl);
-            tempypos = ypos;
+            columnStart = ypos;
             cl = new CreditsLine(gcm, "\"Pinball Spring\"", gcm.TileCoords(indent, ++ypos) + new Vector2(4, 0), null, Vector2.Zero, null);
             credits.Add(cl);
             cl = new CreditsLine(gcm, "\"Itty Bitty 8-Bit\"", gcm.TileCoords(indent, ++ypos) + new Vector2(4, 0), null, Vector2.Zero, null);
@@ -402,7 +402,7 @@ namespace Sweet33
             credits.Add(cl);
             cl = new CreditsLine(gcm, "\"Pop Goes the Weasel\"", gcm.TileCoords(indent, ++ypos) + new Vector2(4, 0), null, Vector2.Zero, null);
             credits.Add(cl);
-            ypos = tempypos;
+            ypos = columnStart;
             indent += 11;
             cl = new CreditsLine(gcm, "\"Cupid's Revenge\"", gcm.TileCoords(indent, ++ypos) + new Vector2(4, 0), null, Vector2.Zero, null);
             credits.Add(cl);

@@ -125,13 +125,13 @@ namespace Sweet33
                 }
                 else
                 {
-                    Color dc = displayColor;
-                    if (hitTimer > 14) dc = Color.Red;
+                    Color drawColor = displayColor;
+                    if (hitTimer > 14) drawColor = Color.Red;
 
                     Vector2 clampedCoords = GetClampedCoords();
                     if (gcm.gameState == GameState.TitleScreen) clampedCoords += new Vector2(0, 16);
 
-                    spriteBatch.Draw(sprite, clampedCoords, new Rectangle(frameNum * size.Width, frameRow * size.Height, size.Width, size.Height), dc, 0.0f, Vector2.Zero, 1.0f, spriteEffects, layerDepth);
+                    spriteBatch.Draw(sprite, clampedCoords, new Rectangle(frameNum * size.Width, frameRow * size.Height, size.Width, size.Height), drawColor, 0.0f, Vector2.Zero, 1.0f, spriteEffects, layerDepth);
 
                 }
 
@@ -409,12 +409,12 @@ namespace Sweet33
             }
             public virtual Vector2 PerformTileCollisionChecks(Vector2 change)
             {
-                Rectangle htb = GetTileHitBox();
+                Rectangle tileHitBox = GetTileHitBox();
                 Vector2 startCoords = coords;
-                float xOffset = htb.X;
-                float yOffset = htb.Y;
-                float width = htb.Width;
-                float height = htb.Height;
+                float xOffset = tileHitBox.X;
+                float yOffset = tileHitBox.Y;
+                float width = tileHitBox.Width;
+                float height = tileHitBox.Height;
 
                 Vector2 changeAmount = change;
                 if (change.X == 0) changeAmount.X = 0;
@@ -434,12 +434,12 @@ namespace Sweet33
                     {
                         if (changeAmount.X < 0)
                         {
-                            xOffset = htb.X - i;
+                            xOffset = tileHitBox.X - i;
                             width = 1;
                         }
                         else if (changeAmount.X > 0)
                         {
-                            xOffset = htb.X + htb.Width + (i - 1);
+                            xOffset = tileHitBox.X + tileHitBox.Width + (i - 1);
                             width = 1;
                         }
 
@@ -458,12 +458,12 @@ namespace Sweet33
                     {
                         if (changeAmount.Y < 0)
                         {
-                            yOffset = htb.Y - i;
+                            yOffset = tileHitBox.Y - i;
                             height = 1;
                         }
                         else if (changeAmount.Y > 0)
                         {
-                            yOffset = htb.Y + htb.Height + (i - 1);
+                            yOffset = tileHitBox.Y + tileHitBox.Height + (i - 1);
                             height = 1;
                         }
 
@@ -484,14 +484,14 @@ namespace Sweet33
 
                     if (changeAmount.Y < 0)
                     {
-                        changeUp = new Rectangle(htb.X, htb.Y - 1, htb.Width / 2, 1);
-                        changeSide = new Rectangle(htb.X - 1, htb.Y, 1, htb.Height);
+                        changeUp = new Rectangle(tileHitBox.X, tileHitBox.Y - 1, tileHitBox.Width / 2, 1);
+                        changeSide = new Rectangle(tileHitBox.X - 1, tileHitBox.Y, 1, tileHitBox.Height);
                         if (!gcm.room.IsBoundaryAt(changeUp) && !gcm.room.IsBoundaryAt(changeSide))
                         {
                             change = new Vector2(-1, 0);
                         }
-                        changeUp = new Rectangle(htb.X + htb.Width / 2, htb.Y - 1, htb.Width / 2, 1);
-                        changeSide = new Rectangle(htb.X + htb.Width, htb.Y, 1, htb.Height);
+                        changeUp = new Rectangle(tileHitBox.X + tileHitBox.Width / 2, tileHitBox.Y - 1, tileHitBox.Width / 2, 1);
+                        changeSide = new Rectangle(tileHitBox.X + tileHitBox.Width, tileHitBox.Y, 1, tileHitBox.Height);
                         if (!gcm.room.IsBoundaryAt(changeUp) && !gcm.room.IsBoundaryAt(changeSide))
                         {
                             change = new Vector2(1, 0);
@@ -499,14 +499,14 @@ namespace Sweet33
                     }
                     else if (changeAmount.Y > 0)
                     {
-                        changeUp = new Rectangle(htb.X, htb.Y + htb.Height, htb.Width / 2, 1);
-                        changeSide = new Rectangle(htb.X - 1, htb.Y, 1, htb.Height);
+                        changeUp = new Rectangle(tileHitBox.X, tileHitBox.Y + tileHitBox.Height, tileHitBox.Width / 2, 1);
+                        changeSide = new Rectangle(tileHitBox.X - 1, tileHitBox.Y, 1, tileHitBox.Height);
                         if (!gcm.room.IsBoundaryAt(changeUp) && !gcm.room.IsBoundaryAt(changeSide))
                         {
                             change = new Vector2(-1, 0);
                         }
-                        changeUp = new Rectangle(htb.X + htb.Width / 2, htb.Y + htb.Height, htb.Width / 2, 1);
-                        changeSide = new Rectangle(htb.X + htb.Width, htb.Y, 1, htb.Height);
+                        changeUp = new Rectangle(tileHitBox.X + tileHitBox.Width / 2, tileHitBox.Y + tileHitBox.Height, tileHitBox.Width / 2, 1);
+                        changeSide = new Rectangle(tileHitBox.X + tileHitBox.Width, tileHitBox.Y, 1, tileHitBox.Height);
                         if (!gcm.room.IsBoundaryAt(changeUp) && !gcm.room.IsBoundaryAt(changeSide))
                         {
                             change = new Vector2(1, 0);
@@ -514,14 +514,14 @@ namespace Sweet33
                     }
                     else if (changeAmount.X < 0)
                     {
-                        changeUp = new Rectangle(htb.X - 1, htb.Y, 1, htb.Height / 2);
-                        changeSide = new Rectangle(htb.X, htb.Y - 1, htb.Width, 1);
+                        changeUp = new Rectangle(tileHitBox.X - 1, tileHitBox.Y, 1, tileHitBox.Height / 2);
+                        changeSide = new Rectangle(tileHitBox.X, tileHitBox.Y - 1, tileHitBox.Width, 1);
                         if (!gcm.room.IsBoundaryAt(changeUp) && !gcm.room.IsBoundaryAt(changeSide))
                         {
                             change = new Vector2(0, -1);
                         }
-                        changeUp = new Rectangle(htb.X - 1, htb.Y + htb.Height / 2, 1, htb.Height / 2);
-                        changeSide = new Rectangle(htb.X, htb.Y + htb.Height, htb.Width, 1);
+                        changeUp = new Rectangle(tileHitBox.X - 1, tileHitBox.Y + tileHitBox.Height / 2, 1, tileHitBox.Height / 2);
+                        changeSide = new Rectangle(tileHitBox.X, tileHitBox.Y + tileHitBox.Height, tileHitBox.Width, 1);
                         if (!gcm.room.IsBoundaryAt(changeUp) && !gcm.room.IsBoundaryAt(changeSide))
                         {
                             change = new Vector2(0, 1);
@@ -529,14 +529,14 @@ namespace Sweet33
                     }
                     else if (changeAmount.X > 0)
                     {
-                        changeUp = new Rectangle(htb.X + htb.Width, htb.Y, 1, htb.Height / 2);
-                        changeSide = new Rectangle(htb.X, htb.Y - 1, htb.Width, 1);
+                        changeUp = new Rectangle(tileHitBox.X + tileHitBox.Width, tileHitBox.Y, 1, tileHitBox.Height / 2);
+                        changeSide = new Rectangle(tileHitBox.X, tileHitBox.Y - 1, tileHitBox.Width, 1);
                         if (!gcm.room.IsBoundaryAt(changeUp) && !gcm.room.IsBoundaryAt(changeSide))
                         {
                             change = new Vector2(0, -1);
                         }
-                        changeUp = new Rectangle(htb.X + htb.Width, htb.Y + htb.Height / 2, 1, htb.Height / 2);
-                        changeSide = new Rectangle(htb.X, htb.Y + htb.Height, htb.Width, 1);
+                        changeUp = new Rectangle(tileHitBox.X + tileHitBox.Width, tileHitBox.Y + tileHitBox.Height / 2, 1, tileHitBox.Height / 2);
+                        changeSide = new Rectangle(tileHitBox.X, tileHitBox.Y + tileHitBox.Height, tileHitBox.Width, 1);
                         if (!gcm.room.IsBoundaryAt(changeUp) && !gcm.room.IsBoundaryAt(changeSide))
                         {
                             change = new Vector2(0, 1);
@@ -550,12 +550,12 @@ namespace Sweet33
             {
                 if (!isSolid) return change;
 
-                Rectangle htb = GetTileHitBox();
+                Rectangle tileHitBox = GetTileHitBox();
                 Vector2 startCoords = coords;
-                float xOffset = htb.X;
-                float yOffset = htb.Y;
-                float width = htb.Width;
-                float height = htb.Height;
+                float xOffset = tileHitBox.X;
+                float yOffset = tileHitBox.Y;
+                float width = tileHitBox.Width;
+                float height = tileHitBox.Height;
 
                 Vector2 changeAmount = change;
                 if (change.X == 0) changeAmount.X = 0;
@@ -575,12 +575,12 @@ namespace Sweet33
                     {
                         if (changeAmount.X < 0)
                         {
-                            xOffset = htb.X - i;
+                            xOffset = tileHitBox.X - i;
                             width = 1;
                         }
                         else if (changeAmount.X > 0)
                         {
-                            xOffset = htb.X + htb.Width + (i - 1);
+                            xOffset = tileHitBox.X + tileHitBox.Width + (i - 1);
                             width = 1;
                         }
 
@@ -599,12 +599,12 @@ namespace Sweet33
                     {
                         if (changeAmount.Y < 0)
                         {
-                            yOffset = htb.Y - i;
+                            yOffset = tileHitBox.Y - i;
                             height = 1;
                         }
                         else if (changeAmount.Y > 0)
                         {
-                            yOffset = htb.Y + htb.Height + (i - 1);
+                            yOffset = tileHitBox.Y + tileHitBox.Height + (i - 1);
                             height = 1;
                         }
 
@@ -679,33 +679,33 @@ namespace Sweet33
 
             public override Rectangle GetSightBox()
             {
-                Rectangle timeHitBox = base.GetSightBox();
+                Rectangle sightBox = base.GetSightBox();
                 int sightLen = 11;
 
                 switch (facingDirection)
                 {
-                    case Direction.Down: timeHitBox = new Rectangle((int)coords.X, (int)coords.Y + size.Height, size.Width, gcm.tileSize * sightLen); break;
-                    case Direction.Up: timeHitBox = new Rectangle((int)coords.X, (int)coords.Y - (gcm.tileSize * sightLen), size.Width, gcm.tileSize * sightLen); break;
-                    case Direction.Left: timeHitBox = new Rectangle((int)coords.X - (gcm.tileSize * sightLen), (int)coords.Y, gcm.tileSize * sightLen, size.Height); break;
-                    case Direction.Right: timeHitBox = new Rectangle((int)coords.X + size.Width, (int)coords.Y, gcm.tileSize * sightLen, size.Height); break;
+                    case Direction.Down: sightBox = new Rectangle((int)coords.X, (int)coords.Y + size.Height, size.Width, gcm.tileSize * sightLen); break;
+                    case Direction.Up: sightBox = new Rectangle((int)coords.X, (int)coords.Y - (gcm.tileSize * sightLen), size.Width, gcm.tileSize * sightLen); break;
+                    case Direction.Left: sightBox = new Rectangle((int)coords.X - (gcm.tileSize * sightLen), (int)coords.Y, gcm.tileSize * sightLen, size.Height); break;
+                    case Direction.Right: sightBox = new Rectangle((int)coords.X + size.Width, (int)coords.Y, gcm.tileSize * sightLen, size.Height); break;
                 }
 
-                return timeHitBox;
+                return sightBox;
             }
             public override Rectangle GetCloseRangeSightBox(int lengthMultiplier)
             {
-                Rectangle timeHitBox = base.GetCloseRangeSightBox(lengthMultiplier);
+                Rectangle sightBox = base.GetCloseRangeSightBox(lengthMultiplier);
                 int extraLength = gcm.tileSize / 4 * lengthMultiplier;
 
                 switch (facingDirection)
                 {
-                    case Direction.Down: timeHitBox = new Rectangle((int)coords.X, (int)coords.Y + size.Height / 2, size.Width, size.Height / 2 + extraLength); break;
-                    case Direction.Up: timeHitBox = new Rectangle((int)coords.X, (int)coords.Y - extraLength, size.Width, extraLength + size.Height / 2); break;
-                    case Direction.Left: timeHitBox = new Rectangle((int)coords.X - extraLength, (int)coords.Y, extraLength + size.Width / 2, size.Height); break;
-                    case Direction.Right: timeHitBox = new Rectangle((int)coords.X + size.Width / 2, (int)coords.Y, size.Width / 2 + extraLength, size.Height); break;
+                    case Direction.Down: sightBox = new Rectangle((int)coords.X, (int)coords.Y + size.Height / 2, size.Width, size.Height / 2 + extraLength); break;
+                    case Direction.Up: sightBox = new Rectangle((int)coords.X, (int)coords.Y - extraLength, size.Width, extraLength + size.Height / 2); break;
+                    case Direction.Left: sightBox = new Rectangle((int)coords.X - extraLength, (int)coords.Y, extraLength + size.Width / 2, size.Height); break;
+                    case Direction.Right: sightBox = new Rectangle((int)coords.X + size.Width / 2, (int)coords.Y, size.Width / 2 + extraLength, size.Height); break;
                 }
 
-                return timeHitBox;
+                return sightBox;
             }
 
             public virtual void DropItem()
