@@ -94,7 +94,7 @@ namespace Sweet33
                     rnd.Next(50, 100), Color.White);
                 String texName = "Battle/Baby/baby" + rnd.Next(1, 13);
                 newParticle.AssignTexture(gcm.GetTexture(texName));
-                newParticle.scale = (float)(rnd.Next(1, 10) / 30.0f);
+                newParticle.scale = rnd.Next(1, 10) / 30.0f;
                 newParticle.scaleVelocity = (rnd.Next(1, 10) / 250.0f);
                 newParticle.opacityVelocity = -0.01f;
                 newParticle.lifeTime = rnd.Next(50, 100);

@@ -21,8 +21,8 @@ namespace Sweet33
         {
             Vector2 centerCoords = gcm.player.GetFiringStartCoords(new Rectangle(0,0,0,0));
 
-            centerX = ((float)centerCoords.X / (float)(gcm.roomTileSize.Width * gcm.tileSize));
-            centerY = ((float)centerCoords.Y / (float)(gcm.roomTileSize.Height * gcm.tileSize));
+            centerX = centerCoords.X / (gcm.roomTileSize.Width * gcm.tileSize);
+            centerY = centerCoords.Y / (gcm.roomTileSize.Height * gcm.tileSize);
             
             
             base.Step();

@@ -21,7 +21,7 @@ namespace Sweet33
         public override void Step()
         {
             frequency = timer;
-            amplitude = (float)Math.Cos((double)timer * 0.2) * 0.01f;
+            amplitude = (float)Math.Cos(timer * 0.2) * 0.01f;
             base.Step();
         }
         public override void Apply()

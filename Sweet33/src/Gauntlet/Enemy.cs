@@ -61,7 +61,7 @@ namespace Sweet33
         public override void Step(GameTime gameTime)
         {
             base.Step(gameTime);
-            if(health == 0 && endBehavior != "" & !(endBehavior == null))
+            if(health == 0 && endBehavior != "" && endBehavior != null)
             {
                 ActivateEndBehavior();
                 endBehavior = null;

@@ -39,7 +39,7 @@ namespace Sweet33
             pos.X = gcm.EaseInQuad(timer, startPos.X, distance.X, duration);
             pos.Y = gcm.EaseInQuad(timer, startPos.Y, distance.Y, duration);
 
-            screenOpacity = (int)gcm.EaseInQuad(timer, startScreenOpacity, -255, (float)((float)duration*0.8f));
+            screenOpacity = (int)gcm.EaseInQuad(timer, startScreenOpacity, -255, duration * 0.8f);
 
             if (screenOpacity < 0)
                 screenOpacity = 0;

@@ -34,12 +34,12 @@ namespace Sweet33
             spriteBatch.Draw(gcm.GetTexture("Achievements/achievementbox"), Vector2.Zero, Color.White);
             string text = "Achievement Unlocked!";
             Vector2 textSize = gcm.font.MeasureString(text);
-            Vector2 textCoords = new Vector2((float)(gcm.miniScreenSize.Width / 2 - textSize.X / 2), (float)(gcm.font.LineSpacing));
+            Vector2 textCoords = new Vector2(gcm.miniScreenSize.Width / 2 - textSize.X / 2, gcm.font.LineSpacing);
             spriteBatch.DrawString(gcm.font, text, textCoords + new Vector2(1, 1), Color.Black);
             spriteBatch.DrawString(gcm.font, text, textCoords, Color.Gold);
             
             textSize = gcm.font.MeasureString(achName);
-            textCoords = new Vector2((float)(gcm.miniScreenSize.Width / 2 - textSize.X / 2), (float)(gcm.font.LineSpacing * 2));
+            textCoords = new Vector2(gcm.miniScreenSize.Width / 2 - textSize.X / 2, gcm.font.LineSpacing * 2);
             spriteBatch.DrawString(gcm.font, achName, textCoords + new Vector2(1, 1), Color.Black);
             spriteBatch.DrawString(gcm.font, achName, textCoords, Color.White);
             spriteBatch.End();

@@ -276,7 +276,7 @@ namespace Sweet33
             GraphicsDevice.Clear(Color.White);
             spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, SamplerState.PointClamp, null, null);
             Color opacity = new Color(brightness, brightness, brightness, brightness);
-            spriteBatch.Draw(rt_combinedScreen, Vector2.Zero, rt_combinedScreen.Bounds, opacity, 0, Vector2.Zero, (float)gcm.gfxScale, SpriteEffects.None, 0.9f);
+            spriteBatch.Draw(rt_combinedScreen, Vector2.Zero, rt_combinedScreen.Bounds, opacity, 0, Vector2.Zero, gcm.gfxScale, SpriteEffects.None, 0.9f);
             spriteBatch.End();
 
             GraphicsDevice.SetRenderTarget(null);
@@ -470,7 +470,7 @@ namespace Sweet33
                         r.Apply();
                     }
                 }
-                spriteBatch.Draw(rt_combinedScreen, Vector2.Zero, rt_combinedScreen.Bounds, color_filter, 0, Vector2.Zero, (float)gcm.gfxScale, SpriteEffects.None, 0.9f);
+                spriteBatch.Draw(rt_combinedScreen, Vector2.Zero, rt_combinedScreen.Bounds, color_filter, 0, Vector2.Zero, gcm.gfxScale, SpriteEffects.None, 0.9f);
 
                 if (gcm.debugState[5]) // enemy action queue counters
                 {
@@ -1181,7 +1181,7 @@ namespace Sweet33
                 if (gcm.battleTimer < 25) alpha = 255;
                 Color color = new Color(255, 255, 255, alpha);
 
-                spriteBatch.Draw(rt_combinedScreen2, Vector2.Zero, null, color, 0, Vector2.Zero, (float)gcm.gfxScale, SpriteEffects.None, 0.9f);
+                spriteBatch.Draw(rt_combinedScreen2, Vector2.Zero, null, color, 0, Vector2.Zero, gcm.gfxScale, SpriteEffects.None, 0.9f);
                 spriteBatch.End();
 
                 GraphicsDevice.SetRenderTarget(null);

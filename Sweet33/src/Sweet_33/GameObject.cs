@@ -593,8 +593,8 @@ namespace Sweet33
         /// </summary>
         public virtual void BindCoordinatesToScreen()
         {
-            Int32 xBound = (Int32)(gcm.roomTileSize.Width * gcm.tileSize);
-            Int32 yBound = (Int32)(gcm.roomTileSize.Height * gcm.tileSize);
+            Int32 xBound = gcm.roomTileSize.Width * gcm.tileSize;
+            Int32 yBound = gcm.roomTileSize.Height * gcm.tileSize;
             if (coords.X < 0)
                 coords.X = 0;
             else if (coords.X + size.Width > xBound)
@@ -612,8 +612,8 @@ namespace Sweet33
 
         public virtual void BindCoordinatesToRoom()
         {
-            Int32 xBound = (Int32)(gcm.roomTileSize.Width * gcm.tileSize);
-            Int32 yBound = (Int32)(gcm.roomTileSize.Height * gcm.tileSize);
+            Int32 xBound = gcm.roomTileSize.Width * gcm.tileSize;
+            Int32 yBound = gcm.roomTileSize.Height * gcm.tileSize;
             if (coords.X < 1)
                 coords.X = 1;
             else if (coords.X + size.Width > xBound - 1)

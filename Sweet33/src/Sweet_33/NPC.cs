@@ -143,7 +143,7 @@ namespace Sweet33
 
         public virtual void DrawBattleStuff(SpriteBatch spriteBatch)
         {
-            spriteBatch.Draw(battleImage, battleImagePos, null, Color.White, battleRotation, new Vector2((float)(battleImage.Width / 2), (float)(battleImage.Height / 2)), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(battleImage, battleImagePos, null, Color.White, battleRotation, new Vector2(battleImage.Width / 2, battleImage.Height / 2), 1, SpriteEffects.None, 0);
             foreach (Emotion emo in emotions)
             {
                 emo.Draw(spriteBatch);
@@ -227,7 +227,7 @@ namespace Sweet33
                                 battleImage.Dispose();
                             battleImage = gcm.GetTexture(battleImageName);
                             if (rnd.Next(0, 10) < 2) 
-                                battleRotation = ((float)rnd.Next(0, 100)) * 0.025f;
+                                battleRotation = rnd.Next(0, 100) * 0.025f;
                             else
                                 battleRotation = 0f;
                         }
@@ -248,9 +248,8 @@ namespace Sweet33
                 }
             }
             List<Emotion> discards = new List<Emotion>();
-            foreach (Emotion thisEmotion in emotions)
+            foreach (Emotion emo in emotions)
             {
-                Emotion emo = thisEmotion;
                 emo.Step();
                 if (emo.IsReadyToDelete())
                 {
@@ -261,8 +260,7 @@ namespace Sweet33
             {
                 foreach (Emotion discard in discards)
                 {
-                    Emotion emo = discard;
-                    emotions.Remove(emo);
+                    emotions.Remove(discard);
                 }
             }
             int affection = gcm.GetAffectionLevel(name);
@@ -329,9 +327,8 @@ namespace Sweet33
             }
             //Emotions
             List<Emotion> discards = new List<Emotion>();
-            foreach (Emotion thisEmotion in emotions)
+            foreach (Emotion emo in emotions)
             {
-                Emotion emo = thisEmotion;
                 emo.Step();
                 if (emo.IsReadyToDelete())
                 {
@@ -342,8 +339,7 @@ namespace Sweet33
             {
                 foreach (Emotion discard in discards)
                 {
-                    Emotion emo = discard;
-                    emotions.Remove(emo);
+                    emotions.Remove(discard);
                 }
             }
             if (name != "" && name != null && gcm.gameState == GameState.MainGame)
@@ -391,21 +387,19 @@ namespace Sweet33
         {
             List<Menu_Option> options = new List<Menu_Option>();
             Menu_Option o;
-            Menu_Option temp;
             int affection;
             foreach (Menu_Option thisOption in battleOptions)
             {
-                temp = thisOption;
                 o = new Menu_Option();
                 affection = 0;
                 if (gcm.affectionLevels.ContainsKey(name))
                     affection = gcm.affectionLevels[name];
                 else
                     gcm.affectionLevels.Add(name, affection);
-                o.scriptText = temp.scriptText;
-                o.minAffection = temp.minAffection;
-                o.affectionChange = temp.affectionChange;
-                o.text = temp.text;
+                o.scriptText = thisOption.scriptText;
+                o.minAffection = thisOption.minAffection;
+                o.affectionChange = thisOption.affectionChange;
+                o.text = thisOption.text;
                 if (o.text == "Give Gift")
                 {
                     if (name == "Tomato")
@@ -456,21 +450,19 @@ namespace Sweet33
         {
             List<Menu_Option> options = new List<Menu_Option>();
             Menu_Option o;
-            Menu_Option temp;
             int affection;
             foreach (Menu_Option thisOption in talkOptions)
             {
-                temp = thisOption;
                 o = new Menu_Option();
                 affection = 0;
                 if (gcm.affectionLevels.ContainsKey(name))
                     affection = gcm.affectionLevels[name];
                 else
                     gcm.affectionLevels.Add(name, affection);
-                o.scriptText = temp.scriptText;
-                o.minAffection = temp.minAffection;
-                o.affectionChange = temp.affectionChange;
-                o.text = temp.text;
+                o.scriptText = thisOption.scriptText;
+                o.minAffection = thisOption.minAffection;
+                o.affectionChange = thisOption.affectionChange;
+                o.text = thisOption.text;
                 o.scriptText = string.Format("TEXT You tried talking to {0}!\n", gcm.currentOpponent.name) + o.scriptText;
                 o.scriptText += string.Format("\nCHANGEAFFECTION {0}", o.affectionChange); 
                 o.scriptText += "\nPAUSE 2\nSHOWBATTLEMENU";

@@ -29,7 +29,7 @@ namespace Sweet33
 
             blank = gcm.GetTexture("System/blank");
 
-            rate = (float)colorLevel / lifeTime;
+            rate = colorLevel / lifeTime;
 
             // create new room
             gcm.tempRoom = new Room(gcm, targetWorldID, targetRoomID);
@@ -72,7 +72,7 @@ namespace Sweet33
             else colorLevel = 0;
 
             // make sure the color doesn't go below 0
-            colorLevel = (int)MathHelper.Clamp((float)colorLevel, 0f, 255f);
+            colorLevel = (int)MathHelper.Clamp(colorLevel, 0f, 255f);
 
             // tell this room to brighten
             int myColorLevel = ((int)colorLevel / 24) * 24;

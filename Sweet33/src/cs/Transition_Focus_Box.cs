@@ -66,7 +66,7 @@ namespace Sweet33
         public override void Draw(SpriteBatch spriteBatch)
         {
             Rectangle[] rects = new Rectangle[4];
-            float time = (float)(timer / 1.5f);
+            float time = timer / 1.5f;
 
             // FOLLOW FIRST PATH
             if (stage == 0)

@@ -30,8 +30,8 @@ namespace Sweet33
             lifeTime = 100;
             startCenter = new Vector2((gcm.roomTileSize.Width * gcm.tileSize) / 2, (gcm.roomTileSize.Height * gcm.tileSize) / 2);
             endCenter = startCenter;
-            xRate = (float)startCenter.X / (lifeTime / 3);
-            yRate = (float)startCenter.Y / (lifeTime / 3);
+            xRate = startCenter.X / (lifeTime / 3);
+            yRate = startCenter.Y / (lifeTime / 3);
 
             blank = gcm.GetTexture("System/blank");
 
@@ -75,7 +75,7 @@ namespace Sweet33
         public override void Draw(SpriteBatch spriteBatch)
         {
             Rectangle[] rects = new Rectangle[4];
-            float time = (float)(timer * 3);
+            float time = timer * 3;
             int halfWidth = (gcm.roomTileSize.Width * gcm.tileSize) / 2;
 
             // FOLLOW FIRST PATH

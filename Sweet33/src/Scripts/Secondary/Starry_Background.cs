@@ -49,19 +49,16 @@ namespace Sweet33
 
         protected Vector2 GetFullScreenCoordinates() // Includes offscreen
         {
-            Vector2 temp = Vector2.Zero;
             Rectangle boundaries = new Rectangle(0, 0, gcm.tileSize * gcm.roomTileSize.Width, gcm.tileSize * gcm.roomTileSize.Height);
             boundaries.Inflate(8, 8);
             int x = rnd.Next(boundaries.X, boundaries.Right);
             int y = rnd.Next(boundaries.Y, boundaries.Bottom);
-            temp = new Vector2(x, y);
-            return temp;
+            return new Vector2(x, y);
         }
 
         protected Vector2 GetOffScreenCoordinates() // Only offscreen (approximately)
         {
             List<Rectangle> options = new List<Rectangle>();
-            Vector2 temp = Vector2.Zero;
             Rectangle boundaries = new Rectangle(0, 0, gcm.tileSize * gcm.roomTileSize.Width, gcm.tileSize * gcm.roomTileSize.Height);
             Rectangle leftSide = new Rectangle(0 - 64, 0, 64, gcm.roomTileSize.Height * gcm.tileSize);
             Rectangle rightSide = new Rectangle(gcm.roomTileSize.Width * gcm.tileSize, 0, 32, gcm.roomTileSize.Height * gcm.tileSize);
@@ -89,26 +86,22 @@ namespace Sweet33
             Rectangle area = options[rnd.Next(0, options.Count)];
             int x = rnd.Next(area.X, area.X + area.Width);
             int y = rnd.Next(area.Y, area.Y + area.Height);
-            temp = new Vector2(x, y);
-            return temp;
+            return new Vector2(x, y);
         }
 
         public override void Step()
         {
             List<Star> starsToRemove = new List<Star>();
-            Star tempStar;
             foreach (Star star in stars)
             {
-                tempStar = star;
-                tempStar.Move(flowDirection * currentSpeed);
-                if (tempStar.IsFinished()) starsToRemove.Add(tempStar);
+                star.Move(flowDirection * currentSpeed);
+                if (star.IsFinished()) starsToRemove.Add(star);
             }
             if (starsToRemove.Count > 0)
             {
                 foreach (Star star in starsToRemove)
                 {
-                    tempStar = star;
-                    stars.Remove(tempStar);
+                    stars.Remove(star);
                 }
                 AddStars(starsToRemove.Count, true);
             }
@@ -151,8 +144,7 @@ namespace Sweet33
         protected void ChangeFlowAngle(float degrees)
         {
             double radians = DegreesToRadians(degrees);
-            Vector2 temp = new Vector2((float)Math.Cos(radians), -(float)Math.Sin(radians));
-            flowDirection = temp;
+            flowDirection = new Vector2((float)Math.Cos(radians), -(float)Math.Sin(radians));
         }
 
         protected double DegreesToRadians(double angle)
