@@ -17,8 +17,8 @@ namespace Sweet33
             isSolid = true;
             isHarmful = false;
 
-            sound[2] = gcm.GetSoundEffect("Enemies/Bosses/boss_hurt_sound");
-            sound[4] = gcm.GetSoundEffect("Enemies/Bosses/boss_hurt_sound");
+            sound[(int)SoundAction.Die] = gcm.GetSoundEffect("Enemies/Bosses/boss_hurt_sound");
+            sound[(int)SoundAction.Hurt] = gcm.GetSoundEffect("Enemies/Bosses/boss_hurt_sound");
 
             availableActions = new Action[] { new Action(ActionState.Stopped, Vector2.Zero, 32, null) };
 

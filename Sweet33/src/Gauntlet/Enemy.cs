@@ -54,7 +54,7 @@ namespace Sweet33
         public override void DrawAfter(SpriteBatch spriteBatch)
         {
             base.DrawAfter(spriteBatch);
-            if (gcm.debugState[6])
+            if (gcm.debugState[(int)DebugState.SightBoxes])
                 DrawHitBox(spriteBatch, HitBoxType.Sight);
         }
 

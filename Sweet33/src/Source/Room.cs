@@ -3272,7 +3272,7 @@ YOU BIG DUMMY";
             }
 
             // Tile grid overlay
-            if (gcm.debugState[4])
+            if (gcm.debugState[(int)DebugState.TileGrid])
             {
                 for (int row = 0; row < gcm.roomTileSize.Height; row++)
                 {

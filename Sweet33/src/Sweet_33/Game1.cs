@@ -356,7 +356,7 @@ namespace Sweet33
                         g.Draw(spriteBatch);
                     }
 
-                    if (gcm.debugState[0]) // Print blue lines at room connections
+                    if (gcm.debugState[(int)DebugState.PlayerCoords]) // Print blue lines at room connections
                     {
                         foreach (RoomConnection r in gcm.room.roomConnections)
                         {
@@ -472,7 +472,7 @@ namespace Sweet33
                 }
                 spriteBatch.Draw(rt_combinedScreen, Vector2.Zero, rt_combinedScreen.Bounds, color_filter, 0, Vector2.Zero, gcm.gfxScale, SpriteEffects.None, 0.9f);
 
-                if (gcm.debugState[5]) // enemy action queue counters
+                if (gcm.debugState[(int)DebugState.ObjectInfo]) // enemy action queue counters
                 {
                     foreach (Enemy enemy in gcm.room.enemies)
                     {
@@ -484,7 +484,7 @@ namespace Sweet33
                     }
                 }
 
-                if (gcm.debugState[7]) // Layer Data
+                if (gcm.debugState[(int)DebugState.LayerBoxes]) // Layer Data
                 {
                     foreach (Enemy enemy in gcm.room.enemies)
                     {
@@ -492,7 +492,7 @@ namespace Sweet33
                     }
                 }
 
-                if (gcm.debugState[7]) // Layer Data
+                if (gcm.debugState[(int)DebugState.LayerBoxes]) // Layer Data
                 {
                     spriteBatch.DrawString(gcm.font, string.Format("{0}", gcm.player.GetLayerDepth()),
                         new Vector2(gcm.player.coords.X * gcm.gfxScale, gcm.player.coords.Y * gcm.gfxScale + 144),
@@ -973,48 +973,48 @@ namespace Sweet33
             if (!gcm.ISDEBUGON) return;
             if (gcm.input.IsPressed(GameButton._Key1, ButtonPressType.Single))
             {
-                gcm.debugState[0] = !gcm.debugState[0];
-                gcm.debugMessages.Add(new DebugMessage(gcm, "Player Coords: " + gcm.debugState[0].ToString()));
+                gcm.debugState[(int)DebugState.PlayerCoords] = !gcm.debugState[(int)DebugState.PlayerCoords];
+                gcm.debugMessages.Add(new DebugMessage(gcm, "Player Coords: " + gcm.debugState[(int)DebugState.PlayerCoords].ToString()));
             }
             if (gcm.input.IsPressed(GameButton._Key2, ButtonPressType.Single))
             {
-                gcm.debugState[1] = !gcm.debugState[1];
-                gcm.debugMessages.Add(new DebugMessage(gcm, "Bounding Boxes: " + gcm.debugState[1].ToString()));
+                gcm.debugState[(int)DebugState.BoundingBoxes] = !gcm.debugState[(int)DebugState.BoundingBoxes];
+                gcm.debugMessages.Add(new DebugMessage(gcm, "Bounding Boxes: " + gcm.debugState[(int)DebugState.BoundingBoxes].ToString()));
             }
             if (gcm.input.IsPressed(GameButton._Key3, ButtonPressType.Single))
             {
-                gcm.debugState[2] = !gcm.debugState[2];
-                gcm.debugMessages.Add(new DebugMessage(gcm, "Hit Boxes: " + gcm.debugState[2].ToString()));
+                gcm.debugState[(int)DebugState.HitBoxes] = !gcm.debugState[(int)DebugState.HitBoxes];
+                gcm.debugMessages.Add(new DebugMessage(gcm, "Hit Boxes: " + gcm.debugState[(int)DebugState.HitBoxes].ToString()));
 
             }
             if (gcm.input.IsPressed(GameButton._Key4, ButtonPressType.Single))
             {
-                gcm.debugState[3] = !gcm.debugState[3];
-                gcm.debugMessages.Add(new DebugMessage(gcm, "Tile Boxes: " + gcm.debugState[3].ToString()));
+                gcm.debugState[(int)DebugState.TileBoxes] = !gcm.debugState[(int)DebugState.TileBoxes];
+                gcm.debugMessages.Add(new DebugMessage(gcm, "Tile Boxes: " + gcm.debugState[(int)DebugState.TileBoxes].ToString()));
 
             }
             if (gcm.input.IsPressed(GameButton._Key5, ButtonPressType.Single))
             {
-                gcm.debugState[4] = !gcm.debugState[4];
-                gcm.debugMessages.Add(new DebugMessage(gcm, "Tile Grid: " + gcm.debugState[4].ToString()));
+                gcm.debugState[(int)DebugState.TileGrid] = !gcm.debugState[(int)DebugState.TileGrid];
+                gcm.debugMessages.Add(new DebugMessage(gcm, "Tile Grid: " + gcm.debugState[(int)DebugState.TileGrid].ToString()));
 
             }
             if (gcm.input.IsPressed(GameButton._Key6, ButtonPressType.Single))
             {
-                gcm.debugState[5] = !gcm.debugState[5];
-                gcm.debugMessages.Add(new DebugMessage(gcm, "Object Info: " + gcm.debugState[5].ToString()));
+                gcm.debugState[(int)DebugState.ObjectInfo] = !gcm.debugState[(int)DebugState.ObjectInfo];
+                gcm.debugMessages.Add(new DebugMessage(gcm, "Object Info: " + gcm.debugState[(int)DebugState.ObjectInfo].ToString()));
             }
             if (gcm.input.IsPressed(GameButton._Key7, ButtonPressType.Single))
             {
-                gcm.debugState[6] = !gcm.debugState[6];
-                gcm.debugMessages.Add(new DebugMessage(gcm, "Sight Boxes: " + gcm.debugState[6].ToString()));
-                gcm.debugState[8] = !gcm.debugState[8];
-                gcm.debugMessages.Add(new DebugMessage(gcm, "Close Sight: " + gcm.debugState[8].ToString()));
+                gcm.debugState[(int)DebugState.SightBoxes] = !gcm.debugState[(int)DebugState.SightBoxes];
+                gcm.debugMessages.Add(new DebugMessage(gcm, "Sight Boxes: " + gcm.debugState[(int)DebugState.SightBoxes].ToString()));
+                gcm.debugState[(int)DebugState.CloseRangeSight] = !gcm.debugState[(int)DebugState.CloseRangeSight];
+                gcm.debugMessages.Add(new DebugMessage(gcm, "Close Sight: " + gcm.debugState[(int)DebugState.CloseRangeSight].ToString()));
             }
             if (gcm.input.IsPressed(GameButton._Key8, ButtonPressType.Single))
             {
-                gcm.debugState[7] = !gcm.debugState[7];
-                gcm.debugMessages.Add(new DebugMessage(gcm, "Layer Info: " + gcm.debugState[7].ToString()));
+                gcm.debugState[(int)DebugState.LayerBoxes] = !gcm.debugState[(int)DebugState.LayerBoxes];
+                gcm.debugMessages.Add(new DebugMessage(gcm, "Layer Info: " + gcm.debugState[(int)DebugState.LayerBoxes].ToString()));
             }
             if (gcm.input.IsPressed(GameButton._Key9, ButtonPressType.Single))
             {

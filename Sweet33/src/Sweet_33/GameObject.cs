@@ -303,17 +303,17 @@ namespace Sweet33
         public virtual void DrawAfter(SpriteBatch spriteBatch)
         {
             #region Debug Draws
-            if (gcm.debugState[1])
+            if (gcm.debugState[(int)DebugState.BoundingBoxes])
                 DrawHitBox(spriteBatch, HitBoxType.Bounding);
-            if (gcm.debugState[2])
+            if (gcm.debugState[(int)DebugState.HitBoxes])
                 DrawHitBox(spriteBatch, HitBoxType.Hit);
-            if (gcm.debugState[3])
+            if (gcm.debugState[(int)DebugState.TileBoxes])
                 DrawHitBox(spriteBatch, HitBoxType.TileCollision);
-            if (gcm.debugState[5])
+            if (gcm.debugState[(int)DebugState.ObjectInfo])
                 DrawHitBox(spriteBatch, HitBoxType.Info);
-            if (gcm.debugState[7])
+            if (gcm.debugState[(int)DebugState.LayerBoxes])
                 DrawHitBox(spriteBatch, HitBoxType.Layer);
-            if (gcm.debugState[8])
+            if (gcm.debugState[(int)DebugState.CloseRangeSight])
                 DrawHitBox(spriteBatch, HitBoxType.CloseRangeSight);
             #endregion
         }

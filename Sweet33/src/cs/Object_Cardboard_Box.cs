@@ -12,7 +12,7 @@ namespace Sweet33
         {
             graphicSheetName = "Objects/Cardboard_Box/cardboard_box_sheet";
 
-            sound[2] = gcm.GetSoundEffect("Enemies/Bosses/boss_hurt_sound");
+            sound[(int)SoundAction.Die] = gcm.GetSoundEffect("Enemies/Bosses/boss_hurt_sound");
 
             size = new Rectangle(0, 0, 16, 16);
 

@@ -12,7 +12,7 @@ namespace Sweet33
         {
             graphicSheetName = "Objects/Crystal_Bush/crystal_bush_sheet";
 
-            sound[2] = gcm.GetSoundEffect("Objects/Crystal_Bush/crystal_bush_sound");
+            sound[(int)SoundAction.Die] = gcm.GetSoundEffect("Objects/Crystal_Bush/crystal_bush_sound");
 
             size = new Rectangle(0, 0, 16, 16);
 

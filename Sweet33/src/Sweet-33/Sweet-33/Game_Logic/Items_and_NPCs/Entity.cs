@@ -630,7 +630,7 @@ namespace Sweet33
 
                 targetCoords = (staggerAmount) + coords;
 
-                sound[4].Play(1, 0, 0);
+                sound[(int)SoundAction.Hurt].Play(1, 0, 0);
             }
 
             public virtual bool IsDead()
@@ -664,7 +664,7 @@ namespace Sweet33
 
                 if (health == 0) // the enemy died as a result of the hit
                 {
-                    sound[2].Play(1, 0, 0);
+                    sound[(int)SoundAction.Die].Play(1, 0, 0);
                     actionQueue.Clear();
                     actionQueue.Enqueue(new Action(ActionState.Finishing,Vector2.Zero,deathFrames.Count(),null));
                     currentAction = actionQueue.Peek();
@@ -673,7 +673,7 @@ namespace Sweet33
                 {
                     hitTimer = 20;
                     invincibilityTimer = 20; // the enemy was hit and is not dead
-                    sound[4].Play(1, 0, 0);
+                    sound[(int)SoundAction.Hurt].Play(1, 0, 0);
                 }
             }
 
